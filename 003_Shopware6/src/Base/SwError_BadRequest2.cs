@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Pattern.Error;
+
+namespace Shopware_6.Base
+{
+	public class SwError_BadRequest2
+	{
+		[JsonProperty("errors")]
+		public IErrorDetailBase[] Errors;
+
+		/// <summary>
+		/// Null when Errors is null; throws when Errors is empty.
+		/// </summary>
+		public IErrorDetailBase ErsterFehler => Errors?[0];
+	}
+}

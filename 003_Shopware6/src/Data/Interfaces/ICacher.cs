@@ -1,0 +1,26 @@
+using Shopware_6.Data.Base;
+using System;
+
+namespace Shopware_6.Data.Interfaces
+{
+    public interface ICacher
+    {
+        DateTime? Akualisiert { get; }
+
+        CacheMode Cache { get; }
+
+        /// <summary>
+        /// Seconds, with the values from Cacher.
+        /// </summary>
+        int CacheRefresh { get; }
+
+        DateTime? Erstellt { get; }
+
+        Guid Id { get; }
+
+        /// <summary>
+        /// Replaces the Id after the record has been created.
+        /// </summary>
+        void UpdateId(Guid id);
+    }
+}

@@ -1,0 +1,38 @@
+using Shopware_6.Base;
+using Shopware_6.Data.Base;
+using System;
+
+namespace Shopware_6.Data.Plural
+{
+    /// <summary>
+    /// Manufacturer list. The entry is cached permanently and carries a refresh value of 600
+    /// seconds (10 minutes).
+    /// </summary>
+    public class Hersteller_Plrl : Cacher<Singular.Hersteller>
+    {
+        public static int CacheRefresh = 600;
+        public static CacheMode CacheMode = CacheMode.Permanent;
+
+        static Hersteller_Plrl()
+        {
+            LadeItemDlgt = new LadeItemDelegate(dlgt4Laden);
+            // Registering the type in the static constructor must come before the first lookup. A
+            // second registration of the same type would make Add throw.
+            DictCacheTO.Add(typeof(Singular.Hersteller), (CacheMode, CacheRefresh));
+        }
+
+        private static Singular.Hersteller dlgt4Laden(Guid id, bool caching = true)
+        {
+            return AdminApi_Loader.Load<Singular.Hersteller>(id);
+        }
+
+        public static Singular.Hersteller[] Alle()
+        {
+            // The generic argument here is the list class itself, unlike the other lists, which
+            // pass the singular type.
+            var (res, obj) = HttpHelper2<Hersteller_Plrl>.AllObjects("product-manufacturer-translation", SwDeliveryRangeUrl.Q500P1);
+            var lo = GetAllItems((res, obj));
+            return lo;
+        }
+    }
+}

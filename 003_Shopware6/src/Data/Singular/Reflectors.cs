@@ -1,0 +1,118 @@
+using Shopware_6.Json;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Shopware_6.Data.Singular
+{
+    public class Reflektor
+    {
+        public readonly Dictionary<string, PropertyInfo> dictJsonPropStc = [];
+
+        public readonly Dictionary<string, FieldInfo> dictJsonFieldStc = [];
+
+        public readonly Dictionary<string, string> dictJsonTranslateFwd = [];
+        public readonly Dictionary<string, string> dictJsonTranslateRev = [];
+
+        public Reflektor(Type typ)
+        {
+            // Non-public members are included, so private JSON properties are indexed too.
+            var arrProps = typ.GetProperties(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            foreach (var prop in arrProps)
+            {
+                bool flag = false;
+                string nxtName = null;
+
+                foreach (var customAttr in prop.CustomAttributes)
+                {
+                    // NotExportable or NonSerialized stop the attribute scan, and a member is left
+                    // out if its JsonProperty was not seen earlier.
+                    if (customAttr.AttributeType.Equals(typeof(NotExportableAttribute)) || customAttr.AttributeType.Equals(typeof(NonSerializedAttribute)))
+                    {
+                        flag = false;
+                        break;
+                    }
+
+                    if (customAttr.AttributeType.Equals(typeof(Newtonsoft.Json.JsonPropertyAttribute)))
+                    {
+                        flag = true;
+                        for (int k = 0; k < customAttr.NamedArguments.Count; k++)
+                        {
+                            var namedArg = customAttr.NamedArguments[k];
+                            if (namedArg.MemberName == "PropertyName")
+                            {
+                                // Only the named PropertyName argument counts; a name given as a
+                                // constructor argument leaves nxtName null.
+                                nxtName = namedArg.TypedValue.Value.ToString();
+                                break;
+                            }
+                        }
+
+                        if (nxtName != null)
+                        {
+                            break;
+                        }
+                    }
+                }
+
+                if (flag)
+                {
+                    // Add throws on a duplicate, so two members with the same JSON name raise an
+                    // exception in the reverse map.
+                    dictJsonPropStc.Add(prop.Name, prop);
+
+                    if (nxtName != null)
+                    {
+                        dictJsonTranslateFwd.Add(prop.Name, nxtName);
+                        dictJsonTranslateRev.Add(nxtName, prop.Name);
+                    }
+                }
+            }
+
+            var arrPflds = typ.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            foreach (var fld in arrPflds)
+            {
+                bool flag = false;
+                string nxtName = null;
+
+                foreach (var customAttr in fld.CustomAttributes)
+                {
+                    if (customAttr.AttributeType.Equals(typeof(NotExportableAttribute)) || customAttr.AttributeType.Equals(typeof(NonSerializedAttribute)))
+                    {
+                        flag = false;
+                        break;
+                    }
+                    if (customAttr.AttributeType.Equals(typeof(Newtonsoft.Json.JsonPropertyAttribute)))
+                    {
+                        flag = true;
+                        if (customAttr.NamedArguments.Count > 0)
+                        {
+                            // For fields the first named argument is taken as the name whatever it
+                            // is, for example Order.
+                            nxtName = customAttr.NamedArguments[0].TypedValue.Value.ToString();
+                        }
+                    }
+                }
+
+                if (flag)
+                {
+                    var key = fld.Name;
+                    dictJsonFieldStc.Add(key, fld);
+
+                    if (nxtName != null)
+                    {
+                        dictJsonTranslateFwd.Add(key, nxtName);
+                        dictJsonTranslateRev.Add(nxtName, key);
+                    }
+                }
+            }
+        }
+    }
+
+    public class Reflektor2
+    {
+        public readonly Dictionary<string, bool> dictJsonProp = [];
+        public readonly Dictionary<string, bool> dictJsonField = [];
+    }
+
+}
