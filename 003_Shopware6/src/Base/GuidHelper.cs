@@ -10,7 +10,7 @@ namespace Shopware_6.Base
     /// Converts between Guid and the shop's 32-character lowercase hex ids, which use plain
     /// big-endian byte order.
     /// </summary>
-    public class GuidHelper
+    public static class GuidHelper
     {
         [DebuggerStepThrough]
         public static Guid[] Convert(string[] array)
@@ -81,7 +81,7 @@ namespace Shopware_6.Base
         }
 
         [DebuggerStepThrough]
-        public static string ToHexString(Guid guid) => ToHexString(ToByteArray(guid));
+        public static string ToHexString(this Guid guid) => ToHexString(ToByteArray(guid));
 
         [DebuggerStepThrough]
         public static string ToHexString(byte[] array)

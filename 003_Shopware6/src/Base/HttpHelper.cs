@@ -450,7 +450,7 @@ namespace Shopware_6.Base
             return result;
         }
 
-        public static ResultCode GetHttpResponseMessage_and_Object<T>(HttpRequestMessage request, HttpRequestMessage clone, out T value, out string plainErrorMsg, out HttpStatusCode statusCode, bool mitStandardSprache = true) where T : class, new()
+        public static ResultCode GetHttpResponseMessage_and_Object<T>(HttpRequestMessage request, HttpRequestMessage clone, out T value, out string plainErrorMsg, out HttpStatusCode statusCode, bool mitStandardSprache = true, bool responseThrows = false) where T : class, new()
         {
             var result = getHttpResponseMessage_and_Object<T>(request, out value, out plainErrorMsg, out statusCode, null, mitStandardSprache);
 
@@ -479,6 +479,8 @@ namespace Shopware_6.Base
                 else { result = ResultCode.Error; }
             }
 
+            if (responseThrows && result == ResultCode.Error)
+                throw new HttpRequestException(plainErrorMsg, null, statusCode);
             return result;
         }
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Pattern.Error;
 
 namespace Shopware_6.Base
 {

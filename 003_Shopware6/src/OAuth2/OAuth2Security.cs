@@ -94,7 +94,7 @@ namespace Shopware_6.OAuth2
     /// </summary>
     private static TokenStore? getToken(string baseUri)
      {
-      var client = HttpHelper.GetHttpClientJson(false);
+      var client = HttpHelper.GetHttpClientJson(false, true);
       try
        {
         if (!ccdSwOAuthToken.TryGetValue(baseUri, out var sot))

@@ -39,7 +39,7 @@ namespace Shopware_6.Data.Plural
 		public static List<ProductPriceDataFilterHelper> GetProductPriceIDs(string filter = "")
 		{
 			string incl = SearchHelper.CreateIncludes("product_price", new List<string> { "id", "productId" });
-			var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.Post, "search/product-price", SearchHelper.Join(new List<string> { filter, incl }), out _);
+			var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/product-price", SearchHelper.Join(new List<string> { filter, incl }), out _);
 
 			try
 			{

@@ -51,7 +51,7 @@ namespace Shopware_6.Data.Plural
 			var filter = JsonSimpleFilter.CreateIDsFilterString(new string[] { GuidHelper.ToHexString(id) });
 			try
 			{
-				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.Post, "search/language", SearchHelper.Join(new List<string> { filter, associations, includes }), out var httpRequestMessage2);
+				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/language", SearchHelper.Join(new List<string> { filter, associations, includes }), out var httpRequestMessage2);
 				var response = HttpHelper.GetHttpResponseMessage_and_Object<List<Sprache>>(httpRequestMessage, httpRequestMessage2, out var sprachenListe, out var errorString, out var httpStatusCode, false);
 				if (response == HttpHelper.ResultCode.Content)
 				{
@@ -94,7 +94,7 @@ namespace Shopware_6.Data.Plural
 			try
 			{
 				var searchString = SearchHelper.Join(new List<string> { associations, includes });
-				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.Post, "search/language", searchString, out var httpRequestMessage2);
+				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/language", searchString, out var httpRequestMessage2);
 				var response = HttpHelper.GetHttpResponseMessage_and_Object<List<Sprache>>(httpRequestMessage, httpRequestMessage2, out var sprachenListe, out var errorString, out var httpStatusCode, false);
 				if (response == HttpHelper.ResultCode.Content)
 				{

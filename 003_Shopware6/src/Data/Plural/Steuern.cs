@@ -3,7 +3,6 @@ using Shopware_6.Base;
 using Shopware_6.Data.Base;
 using Shopware_6.Data.Plural;
 using Shopware_6.Data.Singular;
-using Shopware_6.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -58,7 +58,7 @@ namespace Shopware_6.Data.Plural
 			var filter = JsonSimpleFilter.CreateIDsFilterString(new string[] { GuidHelper.ToHexString(id) });
 			try
 			{
-				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.Post, "search/sales-channel", SearchHelper.Join(new List<string> { filter, associations, includes }), out var httpRequestMessage2);
+				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/sales-channel", SearchHelper.Join(new List<string> { filter, associations, includes }), out var httpRequestMessage2);
 
 				var response = HttpHelper.GetHttpResponseMessage_and_Object<List<Verkaufskanal>>(httpRequestMessage, httpRequestMessage2, out var sprachenListe, out var errorString, out var httpStatusCode, true);
 				if (response == HttpHelper.ResultCode.Content)

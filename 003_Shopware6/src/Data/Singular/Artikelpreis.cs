@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using Shopware_6.Base;
 using Shopware_6.Data.Base;
 using Shopware_6.Data.Interfaces;
-using Shopware_6.Data.Singular.Abstract;
 using Shopware_6.Json;
 using System;
 using System.IO;
@@ -140,6 +139,8 @@ namespace Shopware_6.Data.Singular
 			bool ok = HttpHelper.Speichern_Neu<Artikelpreis>(StaticApiAlias, this, out Artikelpreis? neu);
 			return ok;
 		}
+
+		public override bool Löschen() => false;
 
 		/// <summary>
 		/// Loader hook that resolves an id through the plural collection instead of a direct API

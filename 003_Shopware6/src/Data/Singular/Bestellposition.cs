@@ -114,6 +114,8 @@ namespace Shopware_6.Data.Singular
 			return false;
 		}
 
+		public override bool Löschen() => false;
+
 		#endregion
 
 

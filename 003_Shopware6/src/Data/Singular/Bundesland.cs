@@ -2,12 +2,10 @@ using Shopware_6.Base;
 using Shopware_6.Data.Base;
 using Shopware_6.Data.Interfaces;
 using Shopware_6.Data.Plural;
-using Shopware_6.Data.Singular.Abstract;
 using Shopware_6.Json;
 using System;
 using Newtonsoft.Json;
 using Shopware_6.Data.Filter;
-using Shopware_6.Data.Enum;
 
 namespace Shopware_6.Data.Singular
 {

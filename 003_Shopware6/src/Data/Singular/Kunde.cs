@@ -4,9 +4,8 @@ using Shopware_6.Base;
 using Shopware_6.Data.Base;
 using Shopware_6.Data.Filter;
 using Shopware_6.Data.Interfaces;
-using Shopware_6.Data.Json.SaveSupport;
+using Shopware_6.Json;
 using Shopware_6.Data.Singular;
-using Shopware_6.Data.Singular.Abstract;
 using System;
 
 namespace Shopware_6.Data.Singular

@@ -98,6 +98,7 @@ namespace Shopware_6.Data.Singular
 		protected override bool Speichern_Neu() => false;
 
 		public override bool Speichern() => false;
+		public override bool Löschen() => false;
 		#endregion
 	}
 

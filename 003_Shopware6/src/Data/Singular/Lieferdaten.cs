@@ -61,6 +61,7 @@ namespace Shopware_6.Data.Singular
 		protected override bool Speichern_Neu() => false;
 
 		public override bool Speichern() => false;
+		public override bool Löschen() => false;
 		#endregion
 
 		// =======================================================
@@ -85,7 +86,7 @@ namespace Shopware_6.Data.Singular
 					var response = task.Result;
 					// The client goes back to the pool right after the response arrives, before
 					// the body is read.
-					Shopware_6.Base.HttpHelper.ReturnHttpClientJson(c: c, isInUse: true);
+					Shopware_6.Base.HttpHelper.ReturnHttpClientJson(httpClient: c, mitStandardSprache: true);
 
 					if (!response.IsSuccessStatusCode)
 					{

@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using Shopware_6.Base;
 using Shopware_6.Data.Base;
 using Shopware_6.Data.Interfaces;
+using Shopware_6.Data.Plural;
 using Shopware_6.Json;
 using System;
 using System.IO;
@@ -38,6 +39,25 @@ namespace Shopware_6.Data.Singular
 		public static readonly string[] Application_Extensions = new[] { "doc", "docx", "pdf", "rtf", "txt", "xls", "xlsx" };
 		public static readonly string[] Image_Extensions = new[] { "gif", "jpg", "jpeg", "png", "ps", "webp" };
 		public static readonly string[] Video_Extensions = new[] { "avi", "flv", "mpg", "mpeg" };
+
+		/// <summary>
+		/// JSON names of the fields, for search includes.
+		/// </summary>
+		public static class Fld
+		{
+			public const string id = "id";
+			public const string metaData = "metaData";
+			public const string mimeType = "mimeType";
+			public const string url = "url";
+			public const string createdAt = "createdAt";
+			public const string updatedAt = "updatedAt";
+			public const string uploadedAt = "uploadedAt";
+			public const string mediaFolderId = "mediaFolderId";
+			public const string path = "path";
+			public const string fileName = "fileName";
+			public const string fileExtension = "fileExtension";
+			public const string fileSize = "fileSize";
+		}
 
 		#endregion
 
@@ -80,7 +100,7 @@ namespace Shopware_6.Data.Singular
 		{
 			// All properties are written so the PATCH carries the full object, not only changed
 			// fields.
-			var _json = SwSerializer(writeAllProperties: true);
+			var _json = SwSerializer(true);
 
 			var httpMessage = Shopware_6.Base.HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH, $"media/{Id.ToHexString()}", _json, out var urlText);
 			// The response is read as Artikel; only its Id is compared against this medium's Id.
@@ -108,7 +128,7 @@ namespace Shopware_6.Data.Singular
 			return r;
 		}
 
-		public static Medium Laden(Guid id) => AdminApi_Loader.Load<Medium>(id, useCache: true);
+		public static Medium Laden(Guid id) => AdminApi_Loader.Load<Medium>(id, caching: true);
 
 		public static Medium Neu(string dateiname, Guid mediaFolderId, bool autoSave = true)
 		{

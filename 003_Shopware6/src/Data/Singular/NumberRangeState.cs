@@ -29,5 +29,8 @@ namespace Shopware_6.Data.Singular
 		/// </summary>
 		[JsonIgnore] public int CacheRefresh => Regeln.CacheRefresh;
 		[JsonIgnore] public string UrlTerm => StaticApiAlias;
+		protected override bool Speichern_Modifizieren() => false;
+		protected override bool Speichern_Neu() => false;
+		public override bool Löschen() => false;
 	}
 }

@@ -55,6 +55,9 @@ namespace Shopware_6.Data.Singular
 		/// </summary>
 		[JsonIgnore] public override CacheMode Cache => Nummernkreise.CacheMode;
 		[JsonIgnore] public string UrlTerm => StaticApiAlias;
+		protected override bool Speichern_Modifizieren() => false;
+		protected override bool Speichern_Neu() => false;
+		public override bool Löschen() => false;
 		#endregion
 	}
 }

@@ -43,6 +43,9 @@ namespace Shopware_6.Data.Singular
 		[JsonIgnore] public override string ApiAlias => StaticApiAlias;
 		[JsonIgnore] public override CacheMode Cache => Nummernkreise.CacheMode;
 		[JsonIgnore] public string UrlTerm => StaticApiAlias;
+		protected override bool Speichern_Modifizieren() => false;
+		protected override bool Speichern_Neu() => false;
+		public override bool Löschen() => false;
 		#endregion
 	}
 }

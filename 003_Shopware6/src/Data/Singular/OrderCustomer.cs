@@ -62,5 +62,6 @@ namespace Shopware_6.Data.Singular
 		[JsonIgnore] public override CacheMode Cache => CacheMode.None;
 
 		public override bool Speichern() => false;
+		public override bool Löschen() => false;
 	}
 }

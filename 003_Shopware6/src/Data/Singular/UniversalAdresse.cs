@@ -35,7 +35,7 @@ namespace Shopware_6.Data.Singular
             HttpRequestMessage httpReq = HttpHelper.CreateHttpRequestMessage(
               HttpRequest.POST, $"search/{StaticApiAlias}",
               SearchHelper.Join(new List<string> { filter }),
-              out JObject body
+              out HttpRequestMessage body
             );
 
             try
