@@ -41,9 +41,9 @@ namespace Valnefen.HttpSupport.Base
             if (string.IsNullOrWhiteSpace(binString))
                 return null;
 
-            // Uses the system ANSI code page, so each character must map to exactly one byte to
-            // give 16 bytes.
-            return FromByteArray(Encoding.Default.GetBytes(binString));
+            // Each character must map to exactly one byte to give 16 bytes; Encoding.Default is
+            // UTF-8 under .NET, Latin1 keeps one byte per character.
+            return FromByteArray(Encoding.Latin1.GetBytes(binString));
         }
 
         /// <summary>
