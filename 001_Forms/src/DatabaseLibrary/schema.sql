@@ -1,0 +1,28 @@
+-- Tables and columns that the SQL of 001_Forms names (MariaDB/MySQL, server started with
+-- lower_case_table_names=1 because the code writes both BildRahmen and bildrahmen).
+
+-- e-mail addresses suggested by VervollständigüngsListBox
+CREATE TABLE angehoerige (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE ansprechpartner (ID INT AUTO_INCREMENT PRIMARY KEY, aEMail VARCHAR(255), bPerEmail VARCHAR(255));
+CREATE TABLE bank (ID INT AUTO_INCREMENT PRIMARY KEY, aEMail VARCHAR(255));
+CREATE TABLE bereiche (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE elstereinrichtung (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE finanzaemter (ID INT AUTO_INCREMENT PRIMARY KEY, EMAIL_Adresse VARCHAR(255), EMAIL_Adresse_neuerDS VARCHAR(255));
+CREATE TABLE kontaktadressen (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE kunden (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE lagerort (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE leiharbeiter (ID INT AUTO_INCREMENT PRIMARY KEY, aEMail VARCHAR(255), aPrivEMail VARCHAR(255));
+CREATE TABLE mandant (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE personal (ID INT AUTO_INCREMENT PRIMARY KEY, aEMail VARCHAR(255), aPrivEMail VARCHAR(255));
+CREATE TABLE posteintraege (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE transportdienste (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+CREATE TABLE user (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
+
+-- frames of the PictureEditor
+CREATE TABLE bildrahmen (RahmenID INT AUTO_INCREMENT PRIMARY KEY, aRahmenName VARCHAR(100) NOT NULL, BreitePx INT NOT NULL, HoehePx INT NOT NULL);
+
+-- tables that EditableComboBox treats by name (DatabaseLibrary.Dal.Schema mirrors AUTO_INCREMENT)
+CREATE TABLE steuersatz (StSatzID INT PRIMARY KEY, nSteuersatz DECIMAL(5,2) NOT NULL);
+CREATE TABLE buchungstext (BuchungstextID INT AUTO_INCREMENT PRIMARY KEY, aBuchungstext VARCHAR(255) NOT NULL, bSKR98eingestellt TINYINT(1) NOT NULL DEFAULT 0);
+CREATE TABLE postdokumenttyp (PostdokumenttypID INT AUTO_INCREMENT PRIMARY KEY, aBezeichnung VARCHAR(255) NOT NULL);
+CREATE TABLE mahnstufe (MahnstufeID INT PRIMARY KEY, aMahnstufe VARCHAR(10) NOT NULL);
