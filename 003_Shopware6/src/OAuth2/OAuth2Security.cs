@@ -113,13 +113,13 @@ namespace Shopware_6.OAuth2
           .PostAsync($"{apiUri}{path}", post, cts.Token))
          {
           // Waiting on the shutdown token throws OperationCanceledException on shutdown; an HTTP
-          // timeout surfaces when Result is read, as an AggregateException, which the catch below
-          // does not handle.
+          // timeout or a server that is down surfaces as an AggregateException, caught below.
           postTask.Wait(CtsShutdown.Token);
           string? cr = null;
 
-          // Json-Result
+          // Json-Result; a refused login (401) gives no token
           var response = postTask.Result;
+          if (!response.IsSuccessStatusCode) return null;
           using (var requestTask = response.Content.ReadAsStringAsync())
            {
             requestTask.Wait(CtsShutdown.Token);
@@ -141,7 +141,7 @@ namespace Shopware_6.OAuth2
           return tokenStore;
          }
        }
-      catch (OperationCanceledException)
+      catch (Exception e) when (e is OperationCanceledException || e is AggregateException)
        {
         return null;
        }

@@ -1,6 +1,7 @@
 using Shopware_6.Json;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace Shopware_6.Data.Singular
@@ -41,12 +42,12 @@ namespace Shopware_6.Data.Singular
                             var namedArg = customAttr.NamedArguments[k];
                             if (namedArg.MemberName == "PropertyName")
                             {
-                                // Only the named PropertyName argument counts; a name given as a
-                                // constructor argument leaves nxtName null.
                                 nxtName = namedArg.TypedValue.Value.ToString();
                                 break;
                             }
                         }
+                        // The name may also be the constructor argument, as in [JsonProperty("id")].
+                        nxtName ??= customAttr.ConstructorArguments.Count > 0 ? customAttr.ConstructorArguments[0].Value as string : null;
 
                         if (nxtName != null)
                         {
@@ -85,12 +86,9 @@ namespace Shopware_6.Data.Singular
                     if (customAttr.AttributeType.Equals(typeof(Newtonsoft.Json.JsonPropertyAttribute)))
                     {
                         flag = true;
-                        if (customAttr.NamedArguments.Count > 0)
-                        {
-                            // For fields the first named argument is taken as the name whatever it
-                            // is, for example Order.
-                            nxtName = customAttr.NamedArguments[0].TypedValue.Value.ToString();
-                        }
+                        // The name is the constructor argument or the named PropertyName argument.
+                        nxtName = customAttr.ConstructorArguments.Count > 0 ? customAttr.ConstructorArguments[0].Value as string
+                            : customAttr.NamedArguments.FirstOrDefault(a => a.MemberName == "PropertyName").TypedValue.Value as string;
                     }
                 }
 

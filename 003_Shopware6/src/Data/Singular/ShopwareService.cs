@@ -30,6 +30,17 @@ namespace Shopware_6.Data.Singular
       cm = Plural.Bundesländer.CacheMode;
       cm = Plural.Versandarten.CacheMode;
       cm = Plural.Zahlungsarten.CacheMode;
+      cm = Plural.Sprachen.CacheMode;
+      cm = Plural.Regeln.CacheMode;
+      cm = Plural.Steuern.CacheMode;
+      cm = Plural.Nummernkreise.CacheMode;
+      cm = Plural.Verkaufskanäle.CacheMode;
+      cm = Plural.System_Config_Prlr.CacheMode;
+      cm = Plural.Produkteinheiten.CacheMode;
+      cm = Plural.Kategorien.CacheMode;
+      cm = Plural.Währungen.CacheMode;
+      cm = Plural.Hersteller_Plrl.CacheMode;
+      cm = Plural.MedienOrdners.CacheMode;
     }
 
     private readonly CancellationTokenSource cts = new CancellationTokenSource();

@@ -1,0 +1,85 @@
+using Shopware_6.Base;
+using Shopware_6.Data.Singular;
+using Shopware_6.OAuth2;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http.Headers;
+using System.Net.Sockets;
+using Xunit;
+
+namespace Shopware6.Tests
+{
+    [Collection(StandInCollection.Name)]
+    public class AnmeldungTests : StandInTest
+    {
+        public AnmeldungTests(StandInFixture fx) : base(fx) { }
+
+        [Fact]
+        public void Anmeldung_SetztMasterUndHoltToken_DasBisZurErneuerungBleibt()
+        {
+            Assert.Equal(fx.Url + "api/", Triade.Master.HostApiUri);
+            Assert.Equal(fx.Url, HttpHelper.BaseAddress);
+            var header = OAuth2Security.GetAuthHeaderValue(fx.Url);
+            Assert.Equal("Bearer", header.Scheme);
+            int ausgegeben = fx.Server.AusgegebeneTokens;
+            Assert.Equal(header.Parameter, OAuth2Security.GetAuthHeaderValue(fx.Url).Parameter);
+            Assert.Equal(ausgegeben, fx.Server.AusgegebeneTokens);
+
+            // the lifetime of the reply decides when TokenStore asks for renewal (60 s before the end)
+            Assert.True(OAuth2Security.RequestToken(out TokenStore lang, fx.Url));
+            Assert.False(lang.AktualisierungNotwendig);
+            fx.Server.TokenLebenszeit = 30;
+            try
+            {
+                Assert.True(OAuth2Security.RequestToken(out TokenStore kurz, fx.Url));
+                Assert.True(kurz.AktualisierungNotwendig);
+            }
+            finally { fx.Server.TokenLebenszeit = 600; }
+        }
+
+        [Fact]
+        public void Anmeldung_FalscheZugangsdaten_KeinToken()
+        {
+            // another key for the same server, since Init keeps the first credentials per key
+            string url = $"http://localhost:{fx.Server.Port}/";
+            OAuth2Security.Init(url, "ACCESSKEYIDPLACEHOLDER", "falsch");
+
+            Assert.False(OAuth2Security.RequestToken(out TokenStore token, url));
+            Assert.Null(token);
+            Assert.Null(OAuth2Security.GetAuthHeaderValue(url));
+        }
+
+        [Fact]
+        public void Anmeldung_ServerNichtDa_KeinTokenKeinAbsturz()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            listener.Stop();
+            // the login of the base constructor left a client in each pool, so none is made for the dead address
+            try
+            {
+                new ShopwareService(url);
+
+                Assert.False(OAuth2Security.RequestToken(out _, url));
+                Assert.Null(OAuth2Security.GetAuthHeaderValue(url));
+            }
+            finally { fx.Anmelden(); }
+        }
+
+        [Fact]
+        public void Antwort401_EinNeuesTokenUndEineWiederholung()
+        {
+            var request = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/tax", "{}", out var clone);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", "abgelaufen");
+            int ausgegeben = fx.Server.AusgegebeneTokens;
+
+            var ergebnis = HttpHelper.GetHttpResponseMessage_and_Object(request, clone, out List<Steuer> steuern, out _, out HttpStatusCode status, false);
+
+            Assert.Equal(HttpHelper.ResultCode.Content, ergebnis);
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Equal(3, steuern.Count);
+            Assert.Equal(ausgegeben + 1, fx.Server.AusgegebeneTokens);
+        }
+    }
+}
