@@ -6,7 +6,6 @@ using System.Drawing;
 
 using WindowsControlLibrary.BaseControls;
 
-using Forms.Resources.Language;
 using System.Resources;
 
 namespace Forms._BaseControls.Picker

@@ -428,7 +428,8 @@ namespace Forms._BaseControls.TextBox
             // plus 2 pixels, so typed text starts behind the boxes instead of under them.
             do
             {
-                sz = TextRenderer.MeasureText(txt.ToString(), this.textbox.Font);
+                // The zero-width space keeps the trailing spaces measured; Mono's TextRenderer leaves them out.
+                sz = TextRenderer.MeasureText(txt.ToString() + "\u200B", this.textbox.Font);
                 if (sz.Width < this.LatestItem.Right + 2)
                 {
                     txt.Append(" ");

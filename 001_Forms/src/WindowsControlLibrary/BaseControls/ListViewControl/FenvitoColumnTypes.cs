@@ -1,7 +1,6 @@
 using DatabaseLibrary;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using JaltevioLibrary;
 using WindowsControlLibrary.SpecialControls;
 
 namespace WindowsControlLibrary.BaseControls.ListViewControl

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using JaltevioLibrary;
 using WindowsControlLibrary.BaseControls.ListViewControl;
 
 namespace WindowsControlLibrary.BaseControls.ListViewControl
@@ -511,7 +510,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
                     {
                         SelectedIndices.Clear();
                         // Moving up from the first record selects the "new entry" row at index 0.
-                        selectedIndices.Add(0);
+                        SelectedIndices.Add(0);
                     }
                     return true;
                 }

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DatabaseLibrary;
-using WindowsControlLibrary.BaseControls.ContextMenu;
-using WindowsControlLibrary.BaseControls.Dropdown;
 
 namespace WindowsControlLibrary.BaseControls.ListViewControl {
     /// <summary>

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace WindowsControlLibrary.Base
+{
+    public class FenvitoUserControl : UserControl
+    {
+    }
+}
