@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
@@ -30,15 +29,9 @@ namespace Forms.Tests
             });
         }
 
-        public class Schalter : INotifyPropertyChanged
+        public class Schalter
         {
-            private bool aktiv;
-            public event PropertyChangedEventHandler PropertyChanged;
-            public bool Aktiv
-            {
-                get { return aktiv; }
-                set { aktiv = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Aktiv))); }
-            }
+            public bool Aktiv { get; set; }
         }
 
         [Fact]
