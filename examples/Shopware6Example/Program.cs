@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace Shopware6Example
 {
-    public static class Program
+    public static partial class Program
     {
         public static int Main(string[] args)
         {
@@ -24,6 +24,7 @@ namespace Shopware6Example
                 return 1;
 
             Stammdaten();
+            BestellungenUndKunden();
             return 0;
         }
 

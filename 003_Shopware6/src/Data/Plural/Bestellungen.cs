@@ -86,7 +86,7 @@ namespace Shopware_6.Data.Plural
                 new List<string>{
                         DataFilterHelper.Filter_MinMax("createdAt", dt_cr, "2999-12-31", 1, 100),  //Hole alle neuen Bestellungen
                         DataFilterHelper.Filter_MinMax("updatedAt", dt_up, "2999-12-31", 1, 100)   //Hole alle updated Bestellungen
-                 });
+                 }, segment: true);
             // The header sets a limit of 100 on page 1, so at most 100 IDs come back per call.
             filter = SearchHelper.Join(new List<string> { new DataFilterHelper.SwFilterHeader(100, 1).ToString(), filter });
 
