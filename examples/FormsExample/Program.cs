@@ -63,7 +63,7 @@ namespace FormsExample
 
             panel.Controls.Add(new TextBoxEx { Name = "textBoxEx", Width = 300, PlatzhalterText = "Suchbegriff eingeben" });
 
-            var itemTextBox = new ItemTextBox { Name = "itemTextBox", Width = 400, MaxItems = 5 };
+            var itemTextBox = new ItemTextBox { Name = "itemTextBox", Width = 400, MaxItems = 6 };
             itemTextBox.TextChangedAction = c => ergebnis.Text = "Items: " + string.Join(" | ", itemTextBox.Items);
             panel.Controls.Add(itemTextBox);
 
