@@ -24,6 +24,7 @@ namespace Shopware6Example
                 return 1;
 
             Stammdaten();
+            Artikel_Preise_Medien();
             BestellungenUndKunden();
             return 0;
         }

@@ -7,6 +7,9 @@
 //        "from": the other records' field holds this id     (list)
 //        "in":   this record's field holds a list of ids    (list)
 //   "required":     {"product": ["name", ...]}                           fields a create must carry
+//        an association with "autoload": true is embedded in every record the store hands out
+//   "translatable": {"product": ["name", ...]}   fields kept per language (header sw-language-id)
+//   "systemLanguage": "<language id>"            the language of the records' own fields
 // Later seed files add entities, associations and required fields to the ones before.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -24,6 +27,9 @@ namespace Shopware6Server
         private readonly Dictionary<string, List<JObject>> daten = new Dictionary<string, List<JObject>>();
         private readonly Dictionary<string, JObject> assoziationen = new Dictionary<string, JObject>();
         private readonly Dictionary<string, JArray> pflichtfelder = new Dictionary<string, JArray>();
+        private readonly Dictionary<string, JArray> übersetzbar = new Dictionary<string, JArray>();
+
+        public string Systemsprache { get; private set; }
 
         public JObject Integration { get; private set; } = new JObject();
 
@@ -57,6 +63,11 @@ namespace Shopware6Server
                 {
                     store.pflichtfelder[entity.Name] = (JArray)entity.Value;
                 }
+                foreach (var entity in (seed["translatable"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                {
+                    store.übersetzbar[entity.Name] = (JArray)entity.Value;
+                }
+                store.Systemsprache = (string)seed["systemLanguage"] ?? store.Systemsprache;
             }
             return store;
         }
@@ -94,7 +105,7 @@ namespace Shopware6Server
             => Datensätze(entity).FirstOrDefault(d => Id(d) == id?.ToLowerInvariant())
                ?? throw new StandInFehler(404, "NOT_FOUND", $"No {entity} with id '{id}'.");
 
-        public JObject Einzeln(string entity, string id) => (JObject)Finden(entity, id).DeepClone();
+        public JObject Einzeln(string entity, string id) => Ausgeben(entity, Finden(entity, id), null, null);
 
         public JObject Liste(string entity, int? limit, int page)
             => Seite(entity, Datensätze(entity), limit, page, null, null);
@@ -145,7 +156,10 @@ namespace Shopware6Server
         private JObject Ausgeben(string entity, JObject datensatz, JObject assoziationen, JObject includes)
         {
             var kopie = (JObject)datensatz.DeepClone();
-            foreach (var assoziation in assoziationen?.Properties() ?? Enumerable.Empty<JProperty>())
+            var autoload = (this.assoziationen.TryGetValue(entity, out var a) ? a.Properties() : Enumerable.Empty<JProperty>())
+                .Where(p => (bool?)p.Value["autoload"] == true && assoziationen?[p.Name] == null)
+                .Select(p => new JProperty(p.Name, new JObject()));
+            foreach (var assoziation in (assoziationen?.Properties() ?? Enumerable.Empty<JProperty>()).Concat(autoload))
             {
                 var (ziel, einzeln, datensätze) = Verknüpft(entity, datensatz, assoziation.Name);
                 var unter = (assoziation.Value as JObject)?["associations"] as JObject;
@@ -342,9 +356,10 @@ namespace Shopware6Server
         }
 
         /// <summary>
-        /// PATCH {entity}/{id}: the given fields replace the stored ones, updatedAt set.
+        /// PATCH {entity}/{id}: the given fields replace the stored ones, updatedAt set. In another
+        /// language than the system's, translatable fields go to the record's "translations".
         /// </summary>
-        public JObject Ändern(string entity, string id, JObject änderung)
+        public JObject Ändern(string entity, string id, JObject änderung, string sprache = null)
         {
             var datensatz = Finden(entity, id);
             if (änderung["id"] != null && ((string)änderung["id"])?.ToLowerInvariant() != Id(datensatz))
@@ -353,12 +368,53 @@ namespace Shopware6Server
             }
             Verweise_prüfen(entity, änderung);
 
+            sprache = sprache?.ToLowerInvariant();
+            if (sprache != null && sprache != Systemsprache && übersetzbar.TryGetValue(entity, out var felder))
+            {
+                var übersetzung = (JObject)(((JObject)(datensatz["translations"] ??= new JObject()))[sprache] ??= new JObject());
+                foreach (var feld in änderung.Properties().Where(p => felder.Values<string>().Contains(p.Name)).ToList())
+                {
+                    übersetzung[feld.Name] = feld.Value;
+                    feld.Remove();
+                }
+            }
             foreach (var feld in änderung.Properties().Where(p => p.Name != "id"))
             {
                 datensatz[feld.Name] = feld.Value.DeepClone();
             }
             datensatz["updatedAt"] = Jetzt();
             return (JObject)datensatz.DeepClone();
+        }
+
+        /// <summary>
+        /// A reply in the language of the header: in another language than the system's, each
+        /// translatable field holds the record's translation (null where there is none); "translated"
+        /// holds the translation or, failing that, the system language's value.
+        /// </summary>
+        public JObject Übersetzt(string entity, JObject antwort, string sprache)
+        {
+            sprache = sprache?.ToLowerInvariant() == Systemsprache ? null : sprache?.ToLowerInvariant();
+            foreach (var datensatz in übersetzbar.TryGetValue(entity, out var felder)
+                ? antwort["data"] is JArray liste ? liste.OfType<JObject>() : new[] { (JObject)antwort["data"] }
+                : Enumerable.Empty<JObject>())
+            {
+                var übersetzung = sprache == null ? null : datensatz["translations"]?[sprache];
+                var translated = new JObject();
+                foreach (string feld in felder.Values<string>().Where(datensatz.ContainsKey))
+                {
+                    JToken übersetzt = übersetzung?[feld];
+                    translated[feld] = übersetzt ?? datensatz[feld];
+                    if (sprache != null)
+                    {
+                        datensatz[feld] = übersetzt ?? JValue.CreateNull();
+                    }
+                }
+                if (translated.HasValues)
+                {
+                    datensatz["translated"] = translated;
+                }
+            }
+            return antwort;
         }
 
         public void Löschen(string entity, string id) => Datensätze(entity).Remove(Finden(entity, id));

@@ -130,25 +130,26 @@ namespace Shopware6Server
             }
 
             bool mitAntwort = request.Query.ContainsKey("_response");
+            string sprache = request.Headers["sw-language-id"];
             lock (Store)
             {
                 switch (request.Method, teile)
                 {
                     case ("POST", ["search", var entity]):
-                        return (200, Store.Suchen(entity, EntityStore.Lesen(body)));
+                        return (200, Store.Übersetzt(entity, Store.Suchen(entity, EntityStore.Lesen(body)), sprache));
 
                     case ("GET", [var entity]):
-                        return (200, Store.Liste(entity, Zahl(request, "limit"), Zahl(request, "page") ?? 1));
+                        return (200, Store.Übersetzt(entity, Store.Liste(entity, Zahl(request, "limit"), Zahl(request, "page") ?? 1), sprache));
 
                     case ("POST", [var entity]):
                         var neu = Store.Anlegen(entity, EntityStore.Lesen(body));
                         return mitAntwort ? (200, new JObject { ["data"] = neu }) : (204, null);
 
                     case ("GET", [var entity, var id]):
-                        return (200, new JObject { ["data"] = Store.Einzeln(entity, id) });
+                        return (200, Store.Übersetzt(entity, new JObject { ["data"] = Store.Einzeln(entity, id) }, sprache));
 
                     case ("PATCH", [var entity, var id]):
-                        var geändert = Store.Ändern(entity, id, EntityStore.Lesen(body));
+                        var geändert = Store.Ändern(entity, id, EntityStore.Lesen(body), sprache);
                         return mitAntwort ? (200, new JObject { ["data"] = geändert }) : (204, null);
 
                     case ("DELETE", [var entity, var id]):

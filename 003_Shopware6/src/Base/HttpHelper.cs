@@ -594,7 +594,8 @@ namespace Shopware_6.Base
             HttpRequestMessage a_Request, b_Clone = null;
             a_Request = CreateHttpRequestMessage(HttpRequest.PATCH, path, content, out b_Clone, true, new Guid(HttpHelper.SwLanguageIdx));
 
-            ResultCode resultCode = GetHttpResponseMessage_and_Object(a_Request, b_Clone, out result, out _, out HttpStatusCode statusCode);
+            // The request carries its language itself: a pooled client must not take it on as its default.
+            ResultCode resultCode = GetHttpResponseMessage_and_Object(a_Request, b_Clone, out result, out _, out HttpStatusCode statusCode, false);
 
             return statusCode == HttpStatusCode.NoContent ? resultCode != ResultCode.Error : resultCode != ResultCode.Error && result != null;
         }

@@ -457,12 +457,6 @@ namespace Shopware_6.Data.Singular
     /// </summary>
     protected override bool Speichern_Modifizieren()
     {
-      // attr
-      // ====
-      Länge = 1023;
-      // These assignments overwrite length and weight on every update before serialization.
-      Gewicht = (decimal)3.57;
-
       // serialization
       // =============
       string data = SwSerializer(true),
@@ -483,7 +477,7 @@ namespace Shopware_6.Data.Singular
       // Request
       // -------
       var hrm = HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH,
-                                                     StaticApiAlias + @"/" + GuidHelper.ToHexString(Id), data, out HttpRequestMessage req, abweichendeSprachID != null, abweichendeSprachID);
+                                                     StaticApiAlias + @"/" + GuidHelper.ToHexString(Id) + HttpHelper.ResponseBasic, data, out HttpRequestMessage req, abweichendeSprachID != null, abweichendeSprachID);
                                                                  
       // Send
       // ----

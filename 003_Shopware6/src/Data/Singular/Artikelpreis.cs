@@ -115,8 +115,8 @@ namespace Shopware_6.Data.Singular
             {
             }
 
-			// PATCH goes to product-price/{hex id}. The serialized body is sent as is.
-			HttpRequestMessage request_ = HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH, $"product-price/{GuidHelper.ToHexString(Id)}", j, out HttpRequestMessage? request2);
+			// PATCH goes to product-price/{hex id}?_response=basic, so the stored record comes back.
+			HttpRequestMessage request_ = HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH, $"product-price/{GuidHelper.ToHexString(Id)}{HttpHelper.ResponseBasic}", j, out HttpRequestMessage? request2);
 
 			// The response is read as an Artikel, and only its Id is checked below.
 			HttpHelper.ResultCode bl = HttpHelper.GetHttpResponseMessage_and_Object<Artikel>(request_, request2, out Artikel? artikel, out string message, out HttpStatusCode statusCode, true);
