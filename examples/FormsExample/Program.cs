@@ -29,6 +29,7 @@ namespace FormsExample
         {
             ("Textfelder", Textfelder),
             ("Listen", Listen),
+            ("Auswahllisten", Auswahllisten.Seite),
         };
 
         [STAThread]

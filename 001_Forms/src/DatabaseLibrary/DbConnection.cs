@@ -86,8 +86,8 @@ namespace DatabaseLibrary {
         /// <summary>
         /// Führt die Abfrage aus; die Zeilen werden vollständig gelesen, so dass Rows schon vor dem ersten Read() gilt.
         /// </summary>
-        public DataReaderEx getResultReaderEx(string sql) {
-            using(MySqlCommand befehl = Befehl(sql, null))
+        public DataReaderEx getResultReaderEx(string sql, params Parameter[] p) {
+            using(MySqlCommand befehl = Befehl(sql, p))
             using(MySqlDataReader reader = befehl.ExecuteReader()) {
                 var ergebnis = new DataReaderEx(Enumerable.Range(0, reader.FieldCount).Select(reader.GetName).ToArray());
                 while(reader.Read()) {

@@ -32,13 +32,6 @@ namespace DatabaseLibrary.JSON {
         }
 
         /// <summary>
-        /// Ein einfacher Text in der Sprache iso.
-        /// </summary>
-        public ZJson(string text, IsoCode iso) : this(iso) {
-            SetString(text);
-        }
-
-        /// <summary>
         /// Die ID der Zeile, aus der der Text stammt.
         /// </summary>
         public int ID { get; }

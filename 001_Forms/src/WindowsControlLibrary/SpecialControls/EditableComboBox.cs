@@ -92,7 +92,7 @@ namespace WindowsControlLibrary.SpecialControls
 				}
 				// Plain string items are wrapped as ZJson with the language code, so callers
 				// always get a ZJson; with ZJsonSupport an empty selection yields an empty ZJson.
-				return( SelectedItem as ZJson ) ?? new ZJson( SelectedItem.ToString(), User.Current.IsoCode );
+				return( SelectedItem as ZJson ) ?? new ZJson( User.Current.IsoCode, SelectedItem.ToString() );
 			}
 			set {
 				SelectedItem = value;
