@@ -10,8 +10,8 @@ namespace Forms.Hilfe
     {
         private static readonly HttpClient HttpClient = new HttpClient();
 
-        // Server-URL
-        private const string ServerUrl = "http://203.0.113.10:5002/ask";
+        // Server-URL (Einstellung "KIChatbotFormular.ServerUrl" in der App.config des Programms, sonst diese Adresse)
+        private static readonly string ServerUrl = System.Configuration.ConfigurationManager.AppSettings["KIChatbotFormular.ServerUrl"] ?? "http://203.0.113.10:5002/ask";
 
         // API-Key
         private const string ApiKey = "YOUR_API_KEY";
