@@ -30,6 +30,10 @@ namespace FormsExample
             ("Textfelder", Textfelder),
             ("Listen", Listen),
             ("Auswahllisten", Auswahllisten.Seite),
+            ("SQL-Liste", Datenbankseiten.SqlListe),
+            ("E-Mail-Vorschläge", Datenbankseiten.EmailVorschläge),
+            ("Bildbearbeitung", Datenbankseiten.Bildbearbeitung),
+            ("KI-Chatbot", KIChatbot.Seite),
         };
 
         [STAThread]
