@@ -15,7 +15,7 @@ namespace Forms.Tests
     public class KIChatbotFormularTests
     {
         /// <summary>
-        /// Startet den Platzhalter-RAG-Server (stubs/RagServer, mit der Mappe gebaut) auf dem Port, den die
+        /// Startet den Platzhalter-RAG-Server (stubs/RagServer, mit der Projektmappe gebaut) auf dem Port, den die
         /// App.config der Tests dem Formular nennt, und wartet, bis er Verbindungen annimmt.
         /// </summary>
         private static Process StarteRagServer(string apiKey = null)
