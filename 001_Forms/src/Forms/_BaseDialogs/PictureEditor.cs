@@ -317,25 +317,6 @@ namespace Forms._BaseDialogs
                 g.DrawImage(originalImage, destRect, new Rectangle(srcX, srcY, srcWidth, srcHeight), GraphicsUnit.Pixel);
             }
 
-            // Zoom anwenden
-            if (zoomFactor != 1.0m)
-            {
-                int zoomedWidth = (int)Math.Round(resultBitmap.Width * zoomFactor);
-                int zoomedHeight = (int)Math.Round(resultBitmap.Height * zoomFactor);
-                if (zoomedWidth > 0 && zoomedHeight > 0)
-                {
-                    Bitmap zoomedBitmap = new Bitmap(zoomedWidth, zoomedHeight);
-                    using (Graphics gZoom = Graphics.FromImage(zoomedBitmap))
-                    {
-                        gZoom.Clear(Color.White);
-                        gZoom.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                        gZoom.DrawImage(resultBitmap, new Rectangle(0, 0, zoomedWidth, zoomedHeight));
-                    }
-                    resultBitmap.Dispose();
-                    resultBitmap = zoomedBitmap;
-                }
-            }
-
             // The result becomes the new base image, so every view state tied to the old image
             // (crop, offset, zoom) is reset below.
             pbImage.Image = resultBitmap;

@@ -122,10 +122,10 @@ namespace Forms._BaseControls.VervollständigüngsListBox
                 return;
             }
 
-            // Case-sensitive substring match on the cached list, capped at 20 suggestions; since
-            // the cache is sorted, these are the first 20 in alphabetical order.
+            // Substring match ignoring case, like the de-duplication, capped at 20 suggestions;
+            // since the cache is sorted, these are the first 20 in alphabetical order.
             List<string> filtered = emailAdressenList
-                .Where(email => email.Contains(eingegebeneEmail))
+                .Where(email => email.IndexOf(eingegebeneEmail, StringComparison.OrdinalIgnoreCase) >= 0)
                 .Take(20)
                 .ToList();
 

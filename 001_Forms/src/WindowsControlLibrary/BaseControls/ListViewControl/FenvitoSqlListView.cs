@@ -16,6 +16,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
     public class FenvitoSqlListView : FenvitoFastListView {
         internal Func<DataReaderEx, object> datensatzPfad;
         private Thread currentThread;
+        private EventHandler<int?> countChangedHandler;
         private System.Threading.CancellationTokenSource initCts;
         public const int CACHE_SIZE = 150;
         internal string orderBy;
@@ -88,9 +89,9 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
             sqlQuery = SqlQuery;
             SqlQueryIncludeDatensatz = null;
             this.datensatzPfad = DatensatzPfad == null ? null : (Func<DataReaderEx, object>)(item => DatensatzPfad(item));
-            // Each call adds another handler and none is removed, so repeated calls invoke every
-            // earlier callback too.
-            this.CountChanged += (sender, e) => CountChanged?.Invoke(e);
+            // The handler of an earlier call is removed, so only this call's callback is invoked.
+            this.CountChanged -= countChangedHandler;
+            this.CountChanged += countChangedHandler = (sender, e) => CountChanged?.Invoke(e);
             // With AsyncCount, the first count is capped by LIMIT CACHE_SIZE so the UI gets a
             // quick answer. For example, a query with 10000 rows gives 150 here and the real 10000
             // arrives later.
@@ -101,6 +102,10 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
                 items.Add(new VirtualSqlItem<TDatensatz>(this));
             }
 
+            VirtualItems = items;
+            // One extra row is reserved for the new-item entry when the Neu command is
+            // allowed.
+            VirtualListSize = CanExecuteCommand(WindowsControlLibrary.BaseControls.ControlCommand.Neu) ? VirtualItems.Count + 1 : VirtualItems.Count;
             this.items = null;
 
             Load_CustomSortColumn(dbConn);
@@ -151,10 +156,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
                 t.Start();
                 this.currentThread = t;
             } else {
-                VirtualItems = items;
-                // One extra row is reserved for the new-item entry when the Neu command is
-                // allowed.
-                VirtualListSize = CanExecuteCommand(WindowsControlLibrary.BaseControls.ControlCommand.Neu) ? VirtualItems.Count + 1 : VirtualItems.Count;
                 RaiseCountChanged(VirtualItems.Count);
                 currentThread = null;
             }
@@ -200,14 +201,14 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
         /// </summary>
         /// <param name="Direction">1: Up; 0: None; -1: Down</param>
         public override void SortBy(int Column, sbyte Direction) {
-            // Column -1 is allowed and only clears the sort image.
+            // Column -1 is allowed and clears the sort image and the column order; records put on
+            // top still come first.
             if(Column < -1 || Column >= Columns.Count) {
                 Trace.WriteLine("FAIL: " + Column + " / " + Columns.Count, "ZLV");
                 return;
             }
             this.UnselectAll();
             this.SetSortedColumnImage(Column, Direction, true);
-            if(Column == -1) { return; }
 
             SortierSpalte = Column;
             curr_sortDirection = Direction;
