@@ -18,8 +18,9 @@ namespace Shopware6Example
         static void Artikel_Preise_Medien()
         {
             var artikel = Artikel_();
-            Preise(artikel);
-            Medien_(artikel);
+            var shirt = Artikel.GetAlleArtikelIDs(DataFilterHelper.Filter_MinMax("stock", 25, 25)).Single();
+            Preise(artikel, shirt);
+            Medien_(artikel, shirt);
             Fehlerantworten();
             Console.WriteLine($"Artikel {artikel.ArtikelNummer} gelöscht: {artikel.Löschen()}; danach geladen: {Artikel.Laden(artikel.Id)?.ArtikelNummer ?? "nicht mehr da"}");
         }
@@ -68,7 +69,7 @@ namespace Shopware6Example
         /// <summary>
         /// Advanced prices: all of a product, those of one rule, one loaded, a new one and a change.
         /// </summary>
-        static void Preise(Artikel artikel)
+        static void Preise(Artikel artikel, Guid shirt)
         {
             var regel = Basics.Rules.First(r => r.Name == "Alle Kunden");
             var preis = new Artikelpreis
@@ -86,7 +87,6 @@ namespace Shopware6Example
 
             var alle = Produktpreise.GetAllProductPricesById(artikel.Id);
             Console.WriteLine($"Preise von {artikel.ArtikelNummer}: {string.Join("; ", alle.Select(p => $"ab {p.PreisAb} bis {p.PreisBis?.ToString() ?? "-"}: {Preistext(p.Preise[0])} ({p.Regel?.Name})"))}");
-            var shirt = Artikel.GetAlleArtikelIDs(DataFilterHelper.Filter_MinMax("stock", 25, 25)).Single();
             var vorkasse = Basics.Rules.First(r => r.Name == "Vorkasse erlaubt");
             var nachRegel = Produktpreise.GetAllProductPricesByRuleIds(shirt, new[] { vorkasse.Id });
             Console.WriteLine($"Preise von {Artikel.Laden(shirt).ArtikelNummer} zur Regel {vorkasse.Name}: {string.Join("; ", nachRegel.Select(p => Preistext(p.Preise[0])))}");
@@ -97,7 +97,7 @@ namespace Shopware6Example
         /// Media: a new medium, loaded, changed, linked to the product and found through the
         /// product; the search of all media; the default folder; the medium deleted.
         /// </summary>
-        static void Medien_(Artikel artikel)
+        static void Medien_(Artikel artikel, Guid shirt)
         {
             var ordner = MedienOrdners.Alle().First();
             var medium = Medium.Neu("Leinenhemd-Detail.PNG", ordner.Id);
@@ -110,7 +110,6 @@ namespace Shopware6Example
             link.Position = 3;
             Console.WriteLine($"Mit {artikel.ArtikelNummer} verknüpft: {link.Id.ToHexString()}, Position 3 gespeichert: {link.Speichern()}");
             Console.WriteLine($"Medien-IDs des Artikels: {string.Join(", ", Artikelmedium.GetMediaIDsFromProduct(artikel.Id).Select(id => id.ToHexString()))}");
-            var shirt = Artikel.GetAlleArtikelIDs(DataFilterHelper.Filter_MinMax("stock", 25, 25)).Single();
             Console.WriteLine($"Medien des Shirts: {string.Join(", ", Artikelmedium.GetMedienFromProduct(shirt).Select(m => $"{m.Filename} ({m.MetaData?["width"]}x{m.MetaData?["height"]})"))}");
             Console.WriteLine($"Verknüpfungen gesamt: {Artikelmedium.GetMediaIDs(mitArtikelId: true).Count}; alle Medien: {string.Join(", ", Medien.GetMedien().Select(m => m.Filename))}");
             var standard = StandardMediumOrdner.Laden(new Guid("9ca3dbc6f0da486a85ade36a8c6847a8"));

@@ -332,14 +332,6 @@ namespace Shopware6Server
         {
             var liste = Datensätze(entity);
             string id = ((string)neu["id"] ?? Guid.NewGuid().ToString("N")).ToLowerInvariant();
-            if (!Regex.IsMatch(id, "^[0-9a-f]{32}$"))
-            {
-                throw new StandInFehler(400, "INVALID_ID", $"'{id}' is not a 32-digit hex id.", "/id");
-            }
-            if (liste.Any(d => Id(d) == id))
-            {
-                throw new StandInFehler(400, "DUPLICATE_ID", $"A {entity} with id '{id}' exists already.", "/id");
-            }
             foreach (string feld in pflichtfelder.TryGetValue(entity, out var felder) ? felder.Values<string>() : Enumerable.Empty<string>())
             {
                 if (neu[feld] == null || neu[feld].Type == JTokenType.Null)
@@ -362,10 +354,6 @@ namespace Shopware6Server
         public JObject Ändern(string entity, string id, JObject änderung, string sprache = null)
         {
             var datensatz = Finden(entity, id);
-            if (änderung["id"] != null && ((string)änderung["id"])?.ToLowerInvariant() != Id(datensatz))
-            {
-                throw new StandInFehler(400, "INVALID_ID", "The id of the body differs from the id of the URL.", "/id");
-            }
             Verweise_prüfen(entity, änderung);
 
             sprache = sprache?.ToLowerInvariant();

@@ -8,7 +8,7 @@
 // Start in process (tests reference this project):
 //     using var server = StandInServer.Start();      // port 0: a free port on 127.0.0.1
 //     new ShopwareService(server.BaseUrl);           // "http://127.0.0.1:PORT/"
-//     server.Stop();                                 // or Dispose()
+//     server.Dispose();                              // ends it (or the using block)
 // Start from a shell: dotnet run --project stubs/Shopware6Server -- 8006
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -79,11 +79,9 @@ namespace Shopware6Server
             Port = new Uri(BaseUrl).Port;
         }
 
-        public void Stop() => app.StopAsync().GetAwaiter().GetResult();
-
         public void Dispose()
         {
-            Stop();
+            app.StopAsync().GetAwaiter().GetResult();
             ((IDisposable)app).Dispose();
         }
 
@@ -121,7 +119,7 @@ namespace Shopware6Server
         {
             if (request.Method == "POST" && teile is ["oauth", "token"])
             {
-                return Token(request, body);
+                return Token(body);
             }
 
             if (!Berechtigt(request.Headers.Authorization.ToString()))
@@ -180,11 +178,9 @@ namespace Shopware6Server
                 && bis > DateTime.UtcNow;
         }
 
-        private (int, JToken) Token(HttpRequest request, string body)
+        private (int, JToken) Token(string body)
         {
-            JObject anfrage = request.HasFormContentType
-                ? new JObject(request.Form.Select(f => new JProperty(f.Key, f.Value.ToString())))
-                : EntityStore.Lesen(body);
+            JObject anfrage = EntityStore.Lesen(body);
 
             if ((string)anfrage["grant_type"] != "client_credentials")
             {

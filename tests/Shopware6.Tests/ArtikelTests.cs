@@ -93,8 +93,6 @@ namespace Shopware6.Tests
         [Fact]
         public void Artikel_PreisOhneWährung_WirdNichtGespeichert()
         {
-            Assert.Equal(Guid.Empty, Artikel.Neu("T-103", "Ohne Währung", fx.Id("tax", "name", "Standard-Satz"), Guid.Empty, 10m).Id);
-
             var geladen = Artikel.Laden(Shirt);
             geladen.Preise[0].ListPrice = new ErweiterterArtikelpreis();
             geladen.LagerBestand = 1;

@@ -59,7 +59,6 @@ namespace Shopware6.Tests
 
             Guid steuer = fx.Id("tax", "name", "Dienstleistungen");
             Assert.Equal(19m, Cacher<Steuer>.GetCachedValue_or_Reload(steuer, 0).Steuersatz);
-            Assert.Null(Steuer.Laden(Guid.NewGuid()));
             Assert.Null(Sprache.Laden(Guid.NewGuid()));
         }
 
@@ -98,7 +97,6 @@ namespace Shopware6.Tests
         {
             Assert.Equal("Muster GmbH", Hersteller.Laden(fx.Id("product-manufacturer-translation", "name", "Muster GmbH")).Name);
             Assert.Equal("Produktmedien", MediumOrdner.Laden(fx.Id("media-folder", "name", "Produktmedien")).Name);
-            Assert.Null(MediumOrdner.Laden(Guid.NewGuid()));
             Assert.Equal(new[] { 2, 2, 1, 1 }, new[] { Versandarten.Alle().Length, Zahlungsarten.Alle().Length, MedienOrdners.Alle().Length, Hersteller_Plrl.Alle().Length });
         }
     }

@@ -8,8 +8,6 @@ namespace Shopware_6.Data.Filter
     /// </summary>
     public class SwFilterHelper<T> : ISwFilterHelper<T>
     {
-        [JsonProperty("total")] public int Total;
-
         [JsonProperty("data")] public List<T> Data { get; set; } = new List<T>();
     }
 }

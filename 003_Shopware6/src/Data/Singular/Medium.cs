@@ -45,12 +45,12 @@ namespace Shopware_6.Data.Singular
 		/// </summary>
 		public static class Fld
 		{
-			public const string id = "id";
+			public const string id = C_ObjectID;
 			public const string metaData = "metaData";
 			public const string mimeType = "mimeType";
 			public const string url = "url";
-			public const string createdAt = "createdAt";
-			public const string updatedAt = "updatedAt";
+			public const string createdAt = C_CreatedAt;
+			public const string updatedAt = C_UpdatedAt;
 			public const string uploadedAt = "uploadedAt";
 			public const string mediaFolderId = "mediaFolderId";
 			public const string path = "path";
@@ -98,8 +98,8 @@ namespace Shopware_6.Data.Singular
 
 		protected override bool Speichern_Modifizieren()
 		{
-			// All properties are written so the PATCH carries the full object, not only changed
-			// fields.
+			// The PATCH carries the whole object serialized (indented), not only changed fields;
+			// null values are left out.
 			var _json = SwSerializer(true);
 
 			var httpMessage = Shopware_6.Base.HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH, $"media/{Id.ToHexString()}", _json, out var urlText);

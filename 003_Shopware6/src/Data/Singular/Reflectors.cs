@@ -37,17 +37,7 @@ namespace Shopware_6.Data.Singular
                     if (customAttr.AttributeType.Equals(typeof(Newtonsoft.Json.JsonPropertyAttribute)))
                     {
                         flag = true;
-                        for (int k = 0; k < customAttr.NamedArguments.Count; k++)
-                        {
-                            var namedArg = customAttr.NamedArguments[k];
-                            if (namedArg.MemberName == "PropertyName")
-                            {
-                                nxtName = namedArg.TypedValue.Value.ToString();
-                                break;
-                            }
-                        }
-                        // The name may also be the constructor argument, as in [JsonProperty("id")].
-                        nxtName ??= customAttr.ConstructorArguments.Count > 0 ? customAttr.ConstructorArguments[0].Value as string : null;
+                        nxtName = JsonName(customAttr);
 
                         if (nxtName != null)
                         {
@@ -86,9 +76,7 @@ namespace Shopware_6.Data.Singular
                     if (customAttr.AttributeType.Equals(typeof(Newtonsoft.Json.JsonPropertyAttribute)))
                     {
                         flag = true;
-                        // The name is the constructor argument or the named PropertyName argument.
-                        nxtName = customAttr.ConstructorArguments.Count > 0 ? customAttr.ConstructorArguments[0].Value as string
-                            : customAttr.NamedArguments.FirstOrDefault(a => a.MemberName == "PropertyName").TypedValue.Value as string;
+                        nxtName = JsonName(customAttr);
                     }
                 }
 
@@ -105,6 +93,14 @@ namespace Shopware_6.Data.Singular
                 }
             }
         }
+
+        /// <summary>
+        /// JSON name of a JsonProperty attribute: the named PropertyName argument, else the
+        /// constructor argument, as in [JsonProperty("id")].
+        /// </summary>
+        private static string JsonName(CustomAttributeData customAttr) =>
+            customAttr.NamedArguments.FirstOrDefault(a => a.MemberName == "PropertyName").TypedValue.Value as string
+            ?? (customAttr.ConstructorArguments.Count > 0 ? customAttr.ConstructorArguments[0].Value as string : null);
     }
 
     public class Reflektor2
