@@ -52,24 +52,18 @@ namespace FormsExample
             var combos = new[] { mahnstufe, buchungstext, dokumenttyp };
 
             var knöpfe = new FlowLayoutPanel { Location = new Point(8, 100), Size = new Size(720, 60) };
-            void Knopf(string name, string text, Action klick)
-            {
-                var b = new Button { Name = name, Text = text, AutoSize = true };
-                b.Click += (s, e) => klick();
-                knöpfe.Controls.Add(b);
-            }
             var id = new NumericUpDown { Name = "comboID", Value = 2, Width = 60 };
             knöpfe.Controls.Add(id);
-            Knopf("idSetzen", "ID setzen", () => Array.ForEach(combos, c => c.SetzeSelectedValueDBKey((int)id.Value)));
-            Knopf("schluesselLesen", "Schlüssel lesen", () => status.Text = "Schlüssel: " + string.Join(", ", combos.Select(c => $"{c.Name}={c.LadeSelectedValueDBKey()}")));
-            Knopf("sprache", "Sprache de/en", () =>
+            Program.Knopf(knöpfe, "idSetzen", "ID setzen", () => Array.ForEach(combos, c => c.SetzeSelectedValueDBKey((int)id.Value)));
+            Program.Knopf(knöpfe, "schluesselLesen", "Schlüssel lesen", () => status.Text = "Schlüssel: " + string.Join(", ", combos.Select(c => $"{c.Name}={c.LadeSelectedValueDBKey()}")));
+            Program.Knopf(knöpfe, "sprache", "Sprache de/en", () =>
             {
                 User.Current = new User(db, User.Current.IsoCode == IsoCode.de ? IsoCode.en : IsoCode.de);
                 dokumenttyp.FülleComboBox();
                 status.Text = "Sprache: " + User.Current.IsoCode;
             });
             // Unter Mono kommt Validating beim Verlassen, solange die ComboBox noch den Fokus hat (sie prüft dann nicht): hier geprüft.
-            Knopf("pruefen", "Prüfen", () => status.Text = "Prüfen: " + (panel.FindForm().ValidateChildren() ? "gültig" : "ungültig"));
+            Program.Knopf(knöpfe, "pruefen", "Prüfen", () => status.Text = "Prüfen: " + (panel.FindForm().ValidateChildren() ? "gültig" : "ungültig"));
             var cache = new CheckBox { Name = "cache", Text = "Schlüssel-Cache", Checked = true, AutoSize = true };
             cache.CheckedChanged += (s, e) => EditableComboBox.CacheDataFromDB_GetSelectedValueDBKey = cache.Checked;
             knöpfe.Controls.Add(cache);

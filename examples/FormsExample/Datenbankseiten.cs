@@ -33,19 +33,12 @@ namespace FormsExample
             var knöpfe = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill };
             var nr = new NumericUpDown { Name = "kundenNr", Maximum = 1000000, Value = 350, Width = 80 };
             var status = new Label { Name = "kundenStatus", AutoSize = true, Text = "-", Padding = new Padding(0, 6, 0, 0) };
-            Button Knopf(string name, string text, System.Action klick)
-            {
-                var b = new Button { Name = name, Text = text, AutoSize = true };
-                b.Click += (s, e) => klick();
-                knöpfe.Controls.Add(b);
-                return b;
-            }
             // Geladen wird erst auf Knopfdruck, wenn die Liste ein Fenster hat: die volle Zahl kommt aus einem Hintergrundthread.
-            Knopf("kundenLaden", "Laden", () => liste.InitDatensätze("SELECT ID, aEmail FROM kunden WHERE aEmail LIKE 'kunde%'",
+            Program.Knopf(knöpfe, "kundenLaden", "Laden", () => liste.InitDatensätze("SELECT ID, aEmail FROM kunden WHERE aEmail LIKE 'kunde%'",
                 dr => new Kunde(dr.GetInt32(0), dr.GetString(1)), n => status.Text = "Anzahl: " + n));
             knöpfe.Controls.Add(nr);
-            Knopf("kundeOben", "Nach oben holen", () => liste.ReloadDatensätze<Kunde>("ID = " + (int)nr.Value));
-            Knopf("kundeSuchen", "Suchen", () =>
+            Program.Knopf(knöpfe, "kundeOben", "Nach oben holen", () => liste.ReloadDatensätze<Kunde>("ID = " + (int)nr.Value));
+            Program.Knopf(knöpfe, "kundeSuchen", "Suchen", () =>
             {
                 var gefunden = liste.FindByTag((int)nr.Value, true);
                 gefunden?.Select(true);

@@ -59,6 +59,16 @@ namespace FormsExample
             Application.Run(form);
         }
 
+        /// <summary>
+        /// Fügt knöpfe einen Knopf hinzu, der beim Klick klick ausführt.
+        /// </summary>
+        internal static void Knopf(Control knöpfe, string name, string text, Action klick)
+        {
+            var b = new Button { Name = name, Text = text, AutoSize = true };
+            b.Click += (s, e) => klick();
+            knöpfe.Controls.Add(b);
+        }
+
         private static Control Textfelder()
         {
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(8) };
@@ -122,21 +132,14 @@ namespace FormsExample
                 profile.AddProfilAuswahlItem(new Profil(nächsteID++, name));
 
             var knöpfe = new FlowLayoutPanel { AutoSize = true };
-            Button Knopf(string name, string text, Action klick)
-            {
-                var b = new Button { Name = name, Text = text, AutoSize = true };
-                b.Click += (s, e) => klick();
-                knöpfe.Controls.Add(b);
-                return b;
-            }
-            Knopf("artikelNeu", "Artikel einfügen", () => liste.InsertNewItem(new Artikel(liste.VirtualItems.Count + 1, "Neuer Artikel", 1m)));
-            Knopf("artikelLoeschen", "Artikel löschen", () => { if (liste.SelectedIndices.Count > 0) liste.DeleteItem(liste.SelectedIndices[0]); });
-            Knopf("profilNeu", "Profil hinzufügen", () => profile.AddProfilAuswahlItem(new Profil(nächsteID, "Profil " + nächsteID++)));
-            Knopf("profilEntfernen", "Erstes Profil entfernen", () => profile.RemoveProfilAuswahlItem(0));
+            Knopf(knöpfe, "artikelNeu", "Artikel einfügen", () => liste.InsertNewItem(new Artikel(liste.VirtualItems.Count + 1, "Neuer Artikel", 1m)));
+            Knopf(knöpfe, "artikelLoeschen", "Artikel löschen", () => { if (liste.SelectedIndices.Count > 0) liste.DeleteItem(liste.SelectedIndices[0]); });
+            Knopf(knöpfe, "profilNeu", "Profil hinzufügen", () => profile.AddProfilAuswahlItem(new Profil(nächsteID, "Profil " + nächsteID++)));
+            Knopf(knöpfe, "profilEntfernen", "Erstes Profil entfernen", () => profile.RemoveProfilAuswahlItem(0));
             var status = new Label { Name = "listenStatus", AutoSize = true, Text = "-" };
             knöpfe.Controls.Add(status);
             liste.SelectedIndexChanged += (s, e) => status.Text = "Gewählt: " + string.Join(", ", liste.SelectedDatensätze.Cast<Artikel>().Select(a => a.Bezeichnung));
-            Knopf("zeilenTooltip", "Tooltip der 1. Zeile", () =>
+            Knopf(knöpfe, "zeilenTooltip", "Tooltip der 1. Zeile", () =>
             {
                 var args = new RequestToolTipEventArgs(liste.Items[0]);
                 args.SetToolTip("Erster Artikel: " + liste.Items[0].SubItems[1].Text);

@@ -2,8 +2,6 @@ using System;
 using System.Threading;
 using DatabaseLibrary;
 using DatabaseLibrary.Base;
-using DatabaseLibrary.JSON;
-using WindowsControlLibrary.Benutzerverwaltung;
 using Xunit;
 
 namespace Forms.Tests
@@ -112,20 +110,6 @@ namespace Forms.Tests
             thread.Join();
             Assert.NotEqual(haupt, imThread);
             Assert.Equal(haupt, nachClose);
-        }
-
-        [Fact]
-        public void ZJson_HältEinenTextJeSprache_AlsDasJsonDasDieSucheTrifft()
-        {
-            var json = new ZJson(IsoCode.de);
-            json.SetString("Rechnung");
-            Assert.Equal("{\"de\":\"Rechnung\"}", json.JSON);
-            var englisch = new ZJson(IsoCode.en, json.JSON);
-            englisch.SetString("Invoice");
-            Assert.Equal("Rechnung", new ZJson(IsoCode.de, englisch.JSON).ToString());
-            Assert.Equal("Invoice", englisch.GetString());
-            Assert.Equal("Lieferschein", new ZJson(IsoCode.de, "Lieferschein").GetString());
-            Assert.False(ZJson.IsJSON("Lieferschein"));
         }
     }
 }

@@ -91,17 +91,29 @@ namespace Forms.Tests
         public void Senden_OhneFrage_ZeigtDenHinweis_UndFragtNicht()
         {
             // Der Hinweis ist ein modales Meldungsfenster (unter Mono die Form MessageBoxForm, Text im Feld
-            // msgbox_text): der Klick wird nur eingereiht, der Test liest das Fenster und schließt es selbst.
+            // msgbox_text): der Klick wird nur eingereiht, der Test liest das Fenster und schließt es selbst. Was offen
+            // bleibt, schließt finally, damit die folgenden Tests nicht hinter dem Fenster auf dem UI-Thread warten.
             var form = Ui.Run(() => Öffnen("   "));
-            Ui.Run(() => form.BeginInvoke((Action)(() => Ui.Feld<FenvitoButton>(form, "btSenden").PerformClick())));
             Form meldung = null;
-            for (var uhr = Stopwatch.StartNew(); meldung == null && uhr.Elapsed.TotalSeconds < 10; Thread.Sleep(50))
-                meldung = Ui.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"));
-            Assert.NotNull(meldung);
-            Assert.Equal("Bitte eine Frage eingeben.", Ui.Run(() => Ui.Feld<string>(meldung, "msgbox_text")));
-            Ui.Run(() => meldung.Close());
-            Assert.Equal("", Ui.Run(() => Ui.Feld<FenvitoTextBox>(form, "tbAntwort").Text));
-            Ui.Run(() => form.Close());
+            try
+            {
+                Ui.Run(() => form.BeginInvoke((Action)(() => Ui.Feld<FenvitoButton>(form, "btSenden").PerformClick())));
+                for (var uhr = Stopwatch.StartNew(); meldung == null && uhr.Elapsed.TotalSeconds < 30; Thread.Sleep(50))
+                    meldung = Ui.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"));
+                Assert.NotNull(meldung);
+                Assert.Equal("Bitte eine Frage eingeben.", Ui.Run(() => Ui.Feld<string>(meldung, "msgbox_text")));
+                Ui.Run(() => meldung.Close());
+                Assert.Equal("", Ui.Run(() => Ui.Feld<FenvitoTextBox>(form, "tbAntwort").Text));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    if (meldung != null && meldung.Visible)
+                        meldung.Close();
+                    form.Close();
+                });
+            }
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using DatabaseLibrary;
 using Forms._BaseDialogs;
-using WindowsControlLibrary.Benutzerverwaltung;
 using Xunit;
 
 namespace Forms.Tests
@@ -15,13 +14,7 @@ namespace Forms.Tests
     /// </summary>
     public class PictureEditorTests : IDisposable
     {
-        private static readonly DbConnection db = new DbConnection();
-
-        public PictureEditorTests()
-        {
-            DbConnection.Current = db;
-            User.Current = new User(db, IsoCode.de);
-        }
+        private readonly DbConnection db = Ui.Datenbank();
 
         public void Dispose()
         {
@@ -42,9 +35,7 @@ namespace Forms.Tests
             return editor;
         }
 
-        private static T Feld<T>(PictureEditor editor, string name) => Ui.Feld<T>(editor, name);
-
-        private static string Bildgröße(PictureEditor editor) => Feld<Label>(editor, "labelBildgroesse").Text;
+        private static string Bildgröße(PictureEditor editor) => Ui.Feld<Label>(editor, "labelBildgroesse").Text;
 
         private static void Ziehen(Control control, Point von, Point nach)
         {
@@ -65,8 +56,8 @@ namespace Forms.Tests
             Ui.Run(() =>
             {
                 var editor = Öffnen();
-                var pbImage = Feld<PictureBox>(editor, "pbImage");
-                var panelMain = Feld<Panel>(editor, "panelMain");
+                var pbImage = Ui.Feld<PictureBox>(editor, "pbImage");
+                var panelMain = Ui.Feld<Panel>(editor, "panelMain");
                 Assert.Equal(new Size(300, 200), pbImage.Size);
 
                 Ziehen(pbImage, new Point(10, 10), new Point(110, 60));
@@ -79,19 +70,19 @@ namespace Forms.Tests
                 Assert.Equal("BildGröße: 100 x 50 px", Bildgröße(editor));
                 editor.buUndo.PerformClick();
 
-                Feld<NumericUpDown>(editor, "numericUpDownScaleBild").Value = 50;
+                Ui.Feld<NumericUpDown>(editor, "numericUpDownScaleBild").Value = 50;
                 editor.buSkalierenBild.PerformClick();
                 Assert.Equal("BildGröße: 150 x 100 px", Bildgröße(editor));
                 editor.buBewegen.PerformClick();
                 Ziehen(pbImage, new Point(50, 50), new Point(70, 40));
-                Assert.Equal(new Point(20, -10), Feld<Point>(editor, "imageOffset"));
+                Assert.Equal(new Point(20, -10), Ui.Feld<Point>(editor, "imageOffset"));
 
-                Feld<NumericUpDown>(editor, "numericUpDownScaleRahmen").Value = 50;
+                Ui.Feld<NumericUpDown>(editor, "numericUpDownScaleRahmen").Value = 50;
                 editor.buSkalierenBox.PerformClick();
                 Assert.Equal(new Size(150, 100), pbImage.Size);
 
                 // Rahmen "Personal" (167 x 215), ein Rad-Schritt Zoom: das Ergebnis hat die Rahmengröße.
-                Feld<ComboBox>(editor, "cobRahmengröße").SelectedIndex = 1;
+                Ui.Feld<ComboBox>(editor, "cobRahmengröße").SelectedIndex = 1;
                 Assert.Equal(new Size(167, 215), pbImage.Size);
                 Ui.Call(panelMain, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, pbImage.Left + 50, pbImage.Top + 50, 120));
                 Assert.Equal("BildGröße: 330 x 220 px", Bildgröße(editor));
@@ -109,19 +100,19 @@ namespace Forms.Tests
             Ui.Run(() =>
             {
                 var editor = Öffnen();
-                var combo = Feld<ComboBox>(editor, "cobRahmengröße");
-                var name = Feld<TextBox>(editor, "tbRahmenName");
-                var breite = Feld<TextBox>(editor, "tbWidth");
-                var höhe = Feld<TextBox>(editor, "tbLength");
+                var combo = Ui.Feld<ComboBox>(editor, "cobRahmengröße");
+                var name = Ui.Feld<TextBox>(editor, "tbRahmenName");
+                var breite = Ui.Feld<TextBox>(editor, "tbWidth");
+                var höhe = Ui.Feld<TextBox>(editor, "tbLength");
                 Assert.Equal(new[] { "Neu", "Personal", "Artikel" }, combo.Items.Cast<object>().Take(3).Select(i => i.ToString()));
                 combo.SelectedItem = combo.Items.OfType<RahmenItem>().Single(r => r.RahmenName == "PeTest alt");
-                Assert.Equal(new Size(120, 90), Feld<PictureBox>(editor, "pbImage").Size);
+                Assert.Equal(new Size(120, 90), Ui.Feld<PictureBox>(editor, "pbImage").Size);
 
                 combo.SelectedIndex = 0;
                 name.Text = "PeTest neu";
                 breite.Text = "320";
                 höhe.Text = "240";
-                Feld<Button>(editor, "buSpeichern").PerformClick();
+                Ui.Feld<Button>(editor, "buSpeichern").PerformClick();
                 var neu = combo.Items.OfType<RahmenItem>().Single(r => r.RahmenName == "PeTest neu");
                 Assert.Equal(0, combo.SelectedIndex);
                 Assert.Equal(240L, Convert.ToInt64(db.getScalar("SELECT HoehePx FROM bildrahmen WHERE RahmenID = ?", new Parameter("Text", neu.RahmenID))));
@@ -130,7 +121,7 @@ namespace Forms.Tests
                 Assert.Equal("320", breite.Text);
                 name.Text = "PeTest geändert";
                 breite.Text = "640";
-                Feld<Button>(editor, "buSpeichern").PerformClick();
+                Ui.Feld<Button>(editor, "buSpeichern").PerformClick();
                 Assert.Equal("PeTest geändert|640|240", db.gettext("SELECT CONCAT_WS('|', aRahmenName, BreitePx, HoehePx) FROM bildrahmen WHERE RahmenID = ?", new Parameter("Text", neu.RahmenID)));
                 Assert.Equal(640, neu.BreitePx);
 
@@ -154,11 +145,11 @@ namespace Forms.Tests
             Ui.Run(() =>
             {
                 var editor = Öffnen();
-                Feld<TextBox>(editor, "tbRahmenName").Text = name;
-                Feld<TextBox>(editor, "tbWidth").Text = breite;
-                Feld<TextBox>(editor, "tbLength").Text = höhe;
-                Feld<TextBox>(editor, "tbRatioWidth").Text = verhältnisBreite;
-                Feld<TextBox>(editor, "tbRatioHeight").Text = verhältnisHöhe;
+                Ui.Feld<TextBox>(editor, "tbRahmenName").Text = name;
+                Ui.Feld<TextBox>(editor, "tbWidth").Text = breite;
+                Ui.Feld<TextBox>(editor, "tbLength").Text = höhe;
+                Ui.Feld<TextBox>(editor, "tbRatioWidth").Text = verhältnisBreite;
+                Ui.Feld<TextBox>(editor, "tbRatioHeight").Text = verhältnisHöhe;
                 var fehler = Record.Exception(() => Ui.Call(editor, "ValidateRahmenInputs"));
                 Assert.Equal(meldung, (fehler as TargetInvocationException)?.InnerException.Message);
                 // Gespeichert wird nur, was die Prüfung besteht; sonst bleibt die Tabelle unberührt.

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DatabaseLibrary;
 using WindowsControlLibrary.BaseControls.ListViewControl;
-using WindowsControlLibrary.Benutzerverwaltung;
 using Xunit;
 
 namespace Forms.Tests
@@ -14,7 +13,7 @@ namespace Forms.Tests
     /// </summary>
     public class SqlListViewTests : IDisposable
     {
-        private static readonly DbConnection db = new DbConnection();
+        private readonly DbConnection db = Ui.Datenbank();
         private const string Abfrage = "SELECT ID, aEmail FROM kunden WHERE aEmail LIKE 'slv%'";
 
         public class Kunde
@@ -26,8 +25,6 @@ namespace Forms.Tests
 
         public SqlListViewTests()
         {
-            DbConnection.Current = db;
-            User.Current = new User(db, IsoCode.de);
             db.getScalar("INSERT INTO kunden (aEmail) SELECT CONCAT('slv', LPAD(seq, 3, '0'), '@test.de') FROM seq_1_to_400");
         }
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DatabaseLibrary;
 using Forms._BaseControls.TextBox;
 using Forms._BaseControls.VervollständigüngsListBox;
-using WindowsControlLibrary.Benutzerverwaltung;
 using Xunit;
 
 namespace Forms.Tests
@@ -15,12 +14,10 @@ namespace Forms.Tests
     /// </summary>
     public class VervollständigungTests : IDisposable
     {
-        private static readonly DbConnection db = new DbConnection();
+        private readonly DbConnection db = Ui.Datenbank();
 
         public VervollständigungTests()
         {
-            DbConnection.Current = db;
-            User.Current = new User(db, IsoCode.de);
             db.getScalar("INSERT INTO angehoerige (aEmail) VALUES ('Anna.Berg@vlb.de; max.berg@vlb.de;')");
             db.getScalar("INSERT INTO personal (aEMail, aPrivEMail) VALUES (' anna.berg@vlb.de', 'zora@vlb.de')");
             db.getScalar("INSERT INTO user (aEmail) VALUES ('bernd@vlb.de'), ('0'), ('  ')");

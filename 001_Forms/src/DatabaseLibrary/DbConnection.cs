@@ -18,7 +18,7 @@ namespace DatabaseLibrary {
             internal MySqlTransaction Transaktion;
         }
 
-        private readonly string verbindungsText;
+        private readonly string verbindungsText = Einstellungen();
         private readonly Verbindung hauptVerbindung;
         private readonly ConcurrentDictionary<int, Verbindung> threadVerbindungen = new ConcurrentDictionary<int, Verbindung>();
 
@@ -27,9 +27,7 @@ namespace DatabaseLibrary {
         /// </summary>
         public static DbConnection Current { get; set; }
 
-        /// <param name="verbindungsText">MySQL-Verbindungszeichenfolge; null nimmt die Einstellungen aus der Umgebung.</param>
-        public DbConnection(string verbindungsText = null) {
-            this.verbindungsText = verbindungsText ?? Einstellungen();
+        public DbConnection() {
             hauptVerbindung = Öffnen();
         }
 
@@ -37,7 +35,7 @@ namespace DatabaseLibrary {
         /// Verbindungseinstellungen aus den Umgebungsvariablen BACKOFFICE_DB_HOST, _PORT, _NAME, _USER und _PASSWORD
         /// (Vorgaben: 127.0.0.1, 3306, backoffice, backoffice, backoffice).
         /// </summary>
-        public static string Einstellungen() {
+        private static string Einstellungen() {
             Func<string, string, string> wert = (name, vorgabe) => Environment.GetEnvironmentVariable("BACKOFFICE_DB_" + name) ?? vorgabe;
             return new MySqlConnectionStringBuilder {
                 Server = wert("HOST", "127.0.0.1"),
@@ -161,19 +159,20 @@ namespace DatabaseLibrary {
         }
 
         /// <summary>
-        /// UPDATE tabelle SET name=wert,... WHERE where (where ohne das Schlüsselwort).
+        /// UPDATE tabelle SET name=wert,... WHERE where (where ohne das Schlüsselwort); die '?' in where werden
+        /// nach den Werten aus whereWerte gebunden.
         /// </summary>
-        public void UpdateValues(string tabelle, string where, Parameter[] werte) {
-            using(MySqlCommand befehl = Befehl($"UPDATE {tabelle} SET {string.Join(", ", werte.Select(w => w.Name + " = ?"))} WHERE {where}", werte)) {
+        public void UpdateValues(string tabelle, string where, Parameter[] werte, params Parameter[] whereWerte) {
+            using(MySqlCommand befehl = Befehl($"UPDATE {tabelle} SET {string.Join(", ", werte.Select(w => w.Name + " = ?"))} WHERE {where}", werte.Concat(whereWerte).ToArray())) {
                 Ausführen(befehl);
             }
         }
 
         /// <summary>
-        /// DELETE FROM tabelle WHERE where (where ohne das Schlüsselwort).
+        /// DELETE FROM tabelle WHERE where (where ohne das Schlüsselwort, seine '?' aus whereWerte).
         /// </summary>
-        public void DeleteRow(string tabelle, string where) {
-            using(MySqlCommand befehl = Befehl($"DELETE FROM {tabelle} WHERE {where}", null)) {
+        public void DeleteRow(string tabelle, string where, params Parameter[] whereWerte) {
+            using(MySqlCommand befehl = Befehl($"DELETE FROM {tabelle} WHERE {where}", whereWerte)) {
                 Ausführen(befehl);
             }
         }

@@ -20,7 +20,6 @@ namespace DatabaseLibrary.JSON {
 
         public ZJson(IsoCode iso, string json, int id) {
             sprache = iso.ToString();
-            ID = id;
             if(IsJSON(json)) {
                 texte = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
             } else {
@@ -30,11 +29,6 @@ namespace DatabaseLibrary.JSON {
                 }
             }
         }
-
-        /// <summary>
-        /// Die ID der Zeile, aus der der Text stammt.
-        /// </summary>
-        public int ID { get; }
 
         public string JSON => JsonConvert.SerializeObject(texte);
 

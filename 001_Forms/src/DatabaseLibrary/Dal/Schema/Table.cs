@@ -4,14 +4,8 @@ namespace DatabaseLibrary.Dal.Schema {
     /// </summary>
     public abstract class Table {
         protected Table(string alias, bool autoIncrement) {
-            Alias = alias;
             AutoIncrement = autoIncrement;
         }
-
-        /// <summary>
-        /// Der Tabellenalias in Abfragen.
-        /// </summary>
-        public string Alias { get; }
 
         /// <summary>
         /// Ob die ID-Spalte AUTO_INCREMENT ist.
