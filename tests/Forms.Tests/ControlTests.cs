@@ -90,10 +90,13 @@ namespace Forms.Tests
         {
             Point? angefragt = null;
             bool imUiThread = false;
-            var panel = new Panel { Size = new Size(200, 100), Location = new Point(20, 20) };
-            var helper = new ToolTipHelper();
+            Panel panel = null;
+            // Steuerelemente entstehen wie im Programm auf dem UI-Thread: baute der Test-Thread unter Mono das erste, blieben
+            // danach BeginInvoke und await-Fortsetzungen des UI-Threads liegen
             Form form = Ui.Run(() =>
             {
+                panel = new Panel { Size = new Size(200, 100), Location = new Point(20, 20) };
+                var helper = new ToolTipHelper();
                 var f = Ui.Zeigen(panel);
                 helper.Init(panel, p =>
                 {
