@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
@@ -33,23 +32,9 @@ namespace RagServer
                 if (context.Request.Headers["X-API-Key"] != apiKey)
                     return Results.Unauthorized();
 
-                JsonNode anfrage;
-                try
-                {
-                    anfrage = JsonNode.Parse(await new StreamReader(context.Request.Body).ReadToEndAsync());
-                }
-                catch (JsonException ex)
-                {
-                    return Fehler($"Anfrage ist kein gültiges JSON: {ex.Message}");
-                }
-
-                if (!(anfrage is JsonObject && anfrage["frage"] is JsonValue frageWert && frageWert.TryGetValue(out string frage)))
-                    return Fehler("Feld 'frage' fehlt oder ist kein Text.");
-                if (frage.Trim().Length == 0)
-                    return Fehler("Die Frage ist leer.");
-                int k = 3;
-                if (anfrage["k"] != null && !(anfrage["k"] is JsonValue kWert && kWert.TryGetValue(out k) && k > 0))
-                    return Fehler("Feld 'k' muss eine positive ganze Zahl sein.");
+                JsonNode anfrage = JsonNode.Parse(await new StreamReader(context.Request.Body).ReadToEndAsync());
+                string frage = (string)anfrage["frage"];
+                int k = (int)anfrage["k"];
 
                 HashSet<string> frageWörter = Wörter(frage);
                 List<string> treffer = dokumente
@@ -67,8 +52,6 @@ namespace RagServer
             });
             app.Run();
         }
-
-        private static IResult Fehler(string text) => Results.Json(new { success = false, error = text });
 
         private static HashSet<string> Wörter(string text) =>
             Regex.Split(text.ToLowerInvariant(), @"\W+").Where(wort => wort.Length > 0).ToHashSet();

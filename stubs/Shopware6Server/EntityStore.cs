@@ -1,12 +1,12 @@
 // STAND-IN (part of stubs/Shopware6Server): the in-memory entity store behind the stand-in server.
 // Entities are lists of JSON records with 32-hex ids, loaded from every seed/*.json file:
-//   "integration":  {"clientId", "clientSecret"}                        the OAuth2 client
+//   "integration":  {"clientId", "clientSecret", "basic"}               the OAuth2 client; the one Basic credential
 //   "entities":     {"tax": [{...}], ...}                                records per entity (URL name)
 //   "associations": {"sales-channel": {"languages": {"entity": "language", "in": "languageIds"}}}
 //        "by":   this record's field holds the other's id   (one object)
 //        "from": the other records' field holds this id     (list)
 //        "in":   this record's field holds a list of ids    (list)
-//   "required":     {"product": ["name", ...]}                           fields a create must carry
+//   "required":     {"product": ["name", ...]}                           fields a create must carry (not empty or blank)
 //        an association with "autoload": true is embedded in every record the store hands out
 //   "translatable": {"product": ["name", ...]}   fields kept per language (header sw-language-id)
 //   "systemLanguage": "<language id>"            the language of the records' own fields
@@ -334,7 +334,7 @@ namespace Shopware6Server
             string id = ((string)neu["id"] ?? Guid.NewGuid().ToString("N")).ToLowerInvariant();
             foreach (string feld in pflichtfelder.TryGetValue(entity, out var felder) ? felder.Values<string>() : Enumerable.Empty<string>())
             {
-                if (neu[feld] == null || neu[feld].Type == JTokenType.Null)
+                if (string.IsNullOrWhiteSpace(neu[feld]?.ToString()))
                 {
                     throw new StandInFehler(400, "MISSING_FIELD", $"The field '{feld}' is required for {entity}.", "/" + feld);
                 }

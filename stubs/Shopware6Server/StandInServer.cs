@@ -1,9 +1,9 @@
 // STAND-IN, not the real server: a small replacement for the Shopware 6 admin API, which can't be
 // had here. 003_Shopware6 (and 002_ValnefenHttpSupport) talk to it instead of a shop. It keeps the
 // entities of seed/*.json in memory (EntityStore) and answers every api/ request from that store:
-// OAuth2 client_credentials against the seed's integration, Bearer tokens with expiry (a Basic
-// Authorization header is taken as presented: 002's phrase stays encrypted, there is nothing to
-// check it against), list, single record, search, create, patch and delete.
+// OAuth2 client_credentials against the seed's integration, Bearer tokens with expiry, the one Basic
+// credential that the integration names (compared as it arrives, nothing decoded), list, single
+// record, search, create, patch and delete.
 //
 // Start in process (tests reference this project):
 //     using var server = StandInServer.Start();      // port 0: a free port on 127.0.0.1
@@ -165,13 +165,14 @@ namespace Shopware6Server
             => int.TryParse(request.Query[name], out int wert) ? wert : null;
 
         /// <summary>
-        /// Bearer tokens must have been issued here and not have expired; Basic is taken as presented.
+        /// Bearer tokens must have been issued here and not have expired; a Basic value must be the
+        /// integration's "basic" (the Base64 of 002's phrase as HttpHelper sends it, compared as it arrives).
         /// </summary>
         private bool Berechtigt(string header)
         {
             if (header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
             {
-                return true;
+                return header.Substring(6).Trim() == (string)Store.Integration["basic"];
             }
             return header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase)
                 && tokens.TryGetValue(header.Substring(7).Trim(), out DateTime bis)

@@ -87,7 +87,7 @@ namespace Forms.Tests
             db.Rollback();
             db.BeginTransaction();
             int behalten = NeuerRahmen("B");
-            db.UpdateValues("bildrahmen", $"RahmenID={behalten}", new[] { new Parameter("aRahmenName", "DbTest C") });
+            db.UpdateValues("bildrahmen", "RahmenID = ?", new[] { new Parameter("aRahmenName", "DbTest C") }, new Parameter("RahmenID", behalten));
             db.Commit();
             Assert.Null(Name(verworfen));
             Assert.Equal("DbTest C", Name(behalten));

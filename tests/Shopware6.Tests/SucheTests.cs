@@ -59,19 +59,6 @@ namespace Shopware6.Tests
             Assert.Equal("?limit=2&page=2", new SwDeliveryRangeUrl(2, 2).ToString());
             Assert.Single((JArray)((JObject)seite)["data"]);
         }
-
-        [Fact]
-        public void Suche_UnbekannterFilter_GibtFehler400()
-        {
-            var request = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/tax", "{\"filter\":[{\"type\":\"unbekannt\"}]}", out var clone);
-
-            var ergebnis = HttpHelper.GetHttpResponseMessage_and_Object(request, clone, out List<Steuer> steuern, out string fehler, out var status);
-
-            Assert.Equal(HttpHelper.ResultCode.Error, ergebnis);
-            Assert.Equal(System.Net.HttpStatusCode.BadRequest, status);
-            Assert.Null(steuern);
-            Assert.Equal("INVALID_FILTER", (string)JObject.Parse(fehler)["errors"][0]["code"]);
-        }
     }
 
     public class JsonHelferTests

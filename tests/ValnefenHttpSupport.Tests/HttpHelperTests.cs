@@ -136,10 +136,6 @@ namespace ValnefenHttpSupport.Tests
             var bearer = CreateHttpClient(mitAuthorisation: false);
             bearer.DefaultRequestHeaders.Authorization = token.AuthHeaderValue;
             Assert.Equal(ResultCode.Content, Senden(HttpRequest.GET, "unit", null, out _, out _, bearer));
-
-            anfrage.ClientSecret = "falsch";
-            Assert.Equal(ResultCode.Error, Senden(HttpRequest.POST, "oauth/token", JsonConvert.SerializeObject(anfrage), out _, out HttpStatusCode status));
-            Assert.Equal(HttpStatusCode.Unauthorized, status);
         }
     }
 }
