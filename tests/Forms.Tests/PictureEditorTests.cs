@@ -94,6 +94,28 @@ namespace Forms.Tests
         }
 
         [Fact]
+        public void Skalieren_ZeigtDasVerkleinerteBild()
+        {
+            Ui.Run(() =>
+            {
+                var editor = Öffnen();
+                var pbImage = Ui.Feld<PictureBox>(editor, "pbImage");
+                Ui.Feld<NumericUpDown>(editor, "numericUpDownScaleBild").Value = 50;
+                Ui.Call(editor, "buSkalieren_Click", editor, EventArgs.Empty);
+                Assert.Equal(new Size(150, 100), pbImage.Size);
+                // Das rote Viertel oben links ist auf 75 x 50 verkleinert, rechts und unterhalb davon ist es blau.
+                using (var gezeigt = new Bitmap(150, 100))
+                {
+                    using (var g = Graphics.FromImage(gezeigt))
+                        Ui.Call(pbImage, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 150, 100)));
+                    Assert.Equal(Color.Red.ToArgb(), gezeigt.GetPixel(40, 25).ToArgb());
+                    Assert.Equal(Color.Blue.ToArgb(), gezeigt.GetPixel(100, 70).ToArgb());
+                }
+                editor.Close();
+            });
+        }
+
+        [Fact]
         public void Rahmen_GespeicherteGelistet_NeuGespeichert_Geändert_Gelöscht()
         {
             db.InsertValues("bildrahmen", new[] { new Parameter("aRahmenName", "PeTest alt"), new Parameter("BreitePx", 120), new Parameter("HoehePx", 90) });

@@ -99,7 +99,7 @@ namespace Forms.Tests
         }
 
         [Fact]
-        public void ItemTextBox_EinfügenTeiltNachSemikolonUndZeilen()
+        public void ItemTextBox_EinfügenTeiltNachSemikolonUndZeilen_SetItemsWithoutEventZeigtDieItems()
         {
             Ui.Run(() =>
             {
@@ -114,6 +114,10 @@ namespace Forms.Tests
                 var strgV = new Message();
                 Assert.True((bool)Ui.Call(itb, "ProcessCmdKey", strgV, Keys.Control | Keys.V));
                 Assert.Equal("d@w.de", itb.Items.Last());
+
+                // Alle Items auf einmal gesetzt: danach steht für jedes ein Kästchen da.
+                itb.SetItemsWithoutEvent(new[] { "e@v.de", "", "f@u.de" });
+                Assert.Equal(new[] { "e@v.de", "f@u.de" }, itb.Controls.OfType<InnerItemTextBox>().Select(b => b.Text).OrderBy(t => t));
                 form.Close();
             });
         }

@@ -11,7 +11,7 @@ namespace Forms.Hilfe
         private static readonly HttpClient HttpClient = new HttpClient();
 
         // Server-URL (Einstellung "KIChatbotFormular.ServerUrl" in der App.config des Programms, sonst diese Adresse)
-        private static readonly string ServerUrl = System.Configuration.ConfigurationManager.AppSettings["KIChatbotFormular.ServerUrl"] ?? "http://203.0.113.10:5002/ask";
+        private static readonly string ServerUrl = System.Configuration.ConfigurationManager.AppSettings["KIChatbotFormular.ServerUrl"] ?? "https://203.0.113.10:5002/ask";
 
         // API-Key
         private const string ApiKey = "YOUR_API_KEY";

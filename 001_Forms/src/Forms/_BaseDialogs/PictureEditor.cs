@@ -164,8 +164,9 @@ namespace Forms._BaseDialogs
             Point mousePos = e.Location;
 
             // So wird die Maus-Position innerhalb des Bildpositions berechnet
-            float relX = (float)(mousePos.X - pbImage.Left - imageOffset.X) / scaledImageSize.Width;
-            float relY = (float)(mousePos.Y - pbImage.Top - imageOffset.Y) / scaledImageSize.Height;
+            Size displaySize = scaledImageSize.IsEmpty ? originalImage.Size : scaledImageSize;
+            float relX = (float)(mousePos.X - pbImage.Left - imageOffset.X) / displaySize.Width;
+            float relY = (float)(mousePos.Y - pbImage.Top - imageOffset.Y) / displaySize.Height;
 
             // Neuen Zoomfaktor setzen, Bild anpassen
             zoomFactor = newZoomFactor;
@@ -486,6 +487,8 @@ namespace Forms._BaseDialogs
                 case DragMode.ResizeBottomRight:
                     // Whichever side is too long for the ratio is shortened, so the frame never
                     // grows past the mouse. Example: ratio 1.5 with 300x150 gives width 225.
+                    // The corner opposite the dragged one stays where it is.
+                    int rechts = r.Right, unten = r.Bottom;
                     if (r.Width > r.Height * aspect)
                     {
                         r.Width = (int)(r.Height * aspect);
@@ -494,6 +497,10 @@ namespace Forms._BaseDialogs
                     {
                         r.Height = (int)(r.Width / aspect);
                     }
+                    if (mode == DragMode.ResizeTopLeft || mode == DragMode.ResizeBottomLeft)
+                        r.X = rechts - r.Width;
+                    if (mode == DragMode.ResizeTopLeft || mode == DragMode.ResizeTopRight)
+                        r.Y = unten - r.Height;
                     break;
                 // Edge drags change one side only, so the ratio is not enforced for them.
                 default:
@@ -570,14 +577,15 @@ namespace Forms._BaseDialogs
 
                 if (croppedArea.Width > 0 && croppedArea.Height > 0)
                 {
-                    // The image is copied into a new Bitmap before drawing; this copy is never
-                    // disposed.
+                    // The image is copied into a new Bitmap before drawing; the copy is disposed
+                    // afterwards.
                     Bitmap orginalservice = new Bitmap(originalImage);
                     Bitmap croppedImage = new Bitmap(croppedArea.Width, croppedArea.Height);
                     using (Graphics g = Graphics.FromImage(croppedImage))
                     {
                         g.DrawImage(orginalservice, new Rectangle(0, 0, croppedImage.Width, croppedImage.Height), croppedArea, GraphicsUnit.Pixel);
                     }
+                    orginalservice.Dispose();
 
                     pbImage.Image = croppedImage;
                     originalImage = croppedImage;
@@ -728,7 +736,8 @@ namespace Forms._BaseDialogs
             decimal percent = numericUpDownScaleBild.Value / 100m;
 
             // This scales the shown bitmap and the box but leaves originalImage as it was, so
-            // later edits start from the unscaled image.
+            // later edits start from the unscaled image; the paint handler draws originalImage in
+            // scaledImageSize, so that size is set to the scaled one.
             int newWidth = (int)(originalImage.Width * percent);
             int newHeight = (int)(originalImage.Height * percent);
             if (newWidth < 1 || newHeight < 1)
@@ -738,6 +747,7 @@ namespace Forms._BaseDialogs
             Bitmap scaledBmp = new Bitmap(originalImage, new Size(newWidth, newHeight));
 
             pbImage.Image = scaledBmp;
+            scaledImageSize = scaledBmp.Size;
             pbImage.Width = newWidth;
             pbImage.Height = newHeight;
 
@@ -959,11 +969,12 @@ namespace Forms._BaseDialogs
                     }
                     using (Brush overlayBrush = new SolidBrush(Color.FromArgb(60, Color.Black)))
                     {
-                        // The darkened area is the whole box minus the crop rectangle. The Region
-                        // object is not disposed.
-                        Region bildRegion = new Region(new Rectangle(Point.Empty, pbImage.Size));
-                        bildRegion.Exclude(cropRect);
-                        e.Graphics.FillRegion(overlayBrush, bildRegion);
+                        // The darkened area is the whole box minus the crop rectangle.
+                        using (Region bildRegion = new Region(new Rectangle(Point.Empty, pbImage.Size)))
+                        {
+                            bildRegion.Exclude(cropRect);
+                            e.Graphics.FillRegion(overlayBrush, bildRegion);
+                        }
                     }
                 }
 

@@ -10,6 +10,8 @@ namespace Forms._BaseControls.TextBox
     /// </summary>
     public partial class FenvitoPasswortTextbox : FenvitoUserControl
     {
+        private char maskierZeichen = '*';
+
         /// <summary>
         /// Ruft den aktuellen Text ab oder legt diesen fest.
         /// </summary>
@@ -63,7 +65,7 @@ namespace Forms._BaseControls.TextBox
         public char PasswordChar
         {
             get { return tbText.PasswordChar; }
-            set { tbText.PasswordChar = value; }
+            set { tbText.PasswordChar = maskierZeichen = value; }
         }
 
         public FenvitoPasswortTextbox()
@@ -75,13 +77,18 @@ namespace Forms._BaseControls.TextBox
         private void buShow_MouseDown(object sender, MouseEventArgs e)
         {
             tbText.PasswordChar = '\0';
+            // Images[i] liefert jedes Mal eine neue Bitmap, daher wird die vorige freigegeben.
+            Image altesBild = buShow.Image;
             buShow.Image = iconList.Images[0];
+            altesBild?.Dispose();
         }
 
         private void buShow_MouseUp(object sender, MouseEventArgs e)
         {
-            tbText.PasswordChar = '*';
+            tbText.PasswordChar = maskierZeichen;
+            Image altesBild = buShow.Image;
             buShow.Image = iconList.Images[1];
+            altesBild?.Dispose();
         }
 
         private void tbText_TextChanged(object sender, EventArgs e)

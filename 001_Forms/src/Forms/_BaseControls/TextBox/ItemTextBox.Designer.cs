@@ -38,7 +38,7 @@ namespace Forms._BaseControls.TextBox
             // 
             // textBoxTooltip
             // 
-            this.textBoxTooltip.AutoPopDelay = 2147483647;
+            this.textBoxTooltip.AutoPopDelay = 32767;
             this.textBoxTooltip.InitialDelay = 200;
             this.textBoxTooltip.ReshowDelay = 100;
             this.textBoxTooltip.Popup += new System.Windows.Forms.PopupEventHandler(this.textBoxTooltip_Popup);

@@ -188,7 +188,7 @@ namespace Forms._BaseControls.TextBox
             items.CollectionChanged -= Items_CollectionChanged;
             foreach (var item in Items)
             {
-                if (!string.IsNullOrWhiteSpace(item))
+                if (!string.IsNullOrWhiteSpace(item) && items.Count < maxItems)
                 {
                     items.Add(item.Trim());
                 }
@@ -319,7 +319,7 @@ namespace Forms._BaseControls.TextBox
         /// </summary>
         private Label.HighlightLabel CreateItemZählLabel(string Item)
         {
-            CreateGraphics();
+            CreateGraphics().Dispose();
 
             var newItem = new Label.HighlightLabel()
             {
@@ -477,14 +477,14 @@ namespace Forms._BaseControls.TextBox
         public void SetItemsWithoutEvent(IEnumerable<string> Items)
         {
             ClearItems();
-            // Unlike AddItemsBatch, no redraw follows, so the boxes show the cleared state until
-            // the next change.
+            // Like AddItemsBatch, the boxes are redrawn once after all items are added.
             items.CollectionChanged -= Items_CollectionChanged; // Ereignis entfernen
             foreach (var item in Items.Where(i => !string.IsNullOrEmpty(i)))
             {
                 items.Add(item);
             }
             items.CollectionChanged += Items_CollectionChanged; // Ereignis wieder hinzufügen
+            UpdateItemLabels();
         }
 
         /// <summary>
@@ -509,6 +509,7 @@ namespace Forms._BaseControls.TextBox
                 var dynamicLabel = CreateItemControl(item, graphics);
                 AddItemLabelToControls(dynamicLabel);
             }
+            graphics.Dispose();
 
             // When the boxes would cover more than three quarters of the width, e.g. right edge
             // 160 in a 200 pixel box, they are replaced by a single "n Elemente" label.
@@ -647,12 +648,12 @@ namespace Forms._BaseControls.TextBox
 
                 var latestItem = this.LatestItem;
 
-                // Backspace while the caret is still within the area of the last box turns that
-                // box back into editable text.
+                // Backspace while the caret is still within the area of the last box turns the last
+                // item back into editable text, also when the boxes are collapsed into the count label.
                 if (latestItem != null && pt.X <= latestItem.Right)
                 {
                     // Löschvorgang direkt ersetzen:
-                    string lastItemText = latestItem.Text;
+                    string lastItemText = items.Last();
                     this.EditItem(lastItemText);
                     // Cursor ans Ende setzen.
                     this.textbox.SelectionStart = this.textbox.TextLength;

@@ -83,7 +83,8 @@ namespace Forms._BaseControls.TextBox
                 if (charVorZeichen is null)
                     break;
 
-                if ((deleteState == DeleteState.Alphanumeric && char.IsLetterOrDigit(charVorZeichen.Value)) ||
+                // Other symbols count as part of a word, as in the choice of deleteState above.
+                if ((deleteState == DeleteState.Alphanumeric && !char.IsWhiteSpace(charVorZeichen.Value) && !unterbrechungsChars.Contains(charVorZeichen.Value)) ||
                     (deleteState == DeleteState.Whitespaces && char.IsWhiteSpace(charVorZeichen.Value)) ||
                     (deleteState == DeleteState.BreakingChars && (unterbrechungsChars.Contains(charVorZeichen.Value))))
                 {
