@@ -115,5 +115,26 @@ namespace Forms.Tests
                 form.Close();
             });
         }
+
+        [Fact]
+        public void SqlListView_DatensatzObenNurImErstenWhere_NachDemZählenEingefügteZeileBleibtDraußen()
+        {
+            Ui.Run(() =>
+            {
+                var liste = KundenListe(new List<int?>(), out var form, asyncCount: false);
+                // Die Unterabfrage hat ihr eigenes WHERE: slv001…slv199 und der Datensatz oben, nicht bis slv350.
+                liste.InitDatensätze(Abfrage + " AND ID <= (SELECT MAX(ID) FROM kunden WHERE aEmail LIKE 'slv1%')", dr => new Kunde(dr.GetInt32(0), dr.GetString(1)), null, false);
+                liste.ReloadDatensätze<Kunde>("aEmail = 'slv350@test.de'");
+                liste.SortBy(1, 1);
+                Assert.Equal(200, liste.VirtualListSize);
+                Assert.Equal(new[] { "slv350@test.de", "slv001@test.de", "slv199@test.de" }, new[] { Mail(liste, 0), Mail(liste, 1), Mail(liste, 199) });
+
+                // 100 Zeilen gezählt, dann kommt eine hinzu: die Seite liest 101 Zeilen, die Liste zeigt ihre 100.
+                liste.InitDatensätze(Abfrage.Replace("slv%", "slv1%"), dr => new Kunde(dr.GetInt32(0), dr.GetString(1)), null, false);
+                db.getScalar("INSERT INTO kunden (aEmail) VALUES ('slv1zz@test.de')");
+                Assert.Equal("slv199@test.de", Mail(liste, 99));
+                form.Close();
+            });
+        }
     }
 }

@@ -452,11 +452,11 @@ namespace WindowsControlLibrary.SpecialControls
 
 		public virtual void FülleComboBox()
 		{
+			// Reentrancy guard: changing Items raises selection events that could call back
+			// into filling; a nested call returns before the try, and the finally block always
+			// releases the flag of the running fill, even when the query throws.
+			if( fülltgerade ) return;
 			try {
-				// Reentrancy guard: changing Items raises selection events that could call back
-				// into filling; the finally block always releases the flag, even when the query
-				// throws.
-				if( fülltgerade ) return;
 				fülltgerade = true;
 				// Marked as initialised before loading, so GesichertInitiert calls made during the
 				// fill do not start a second fill.

@@ -69,7 +69,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
             }
             catch (Exception e)
             {
-                string message = e.Message;
+                VerweisManager.SendeAusnahme(e);
             }
 
             this.AddOrRemoveNeuItem();
@@ -429,7 +429,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
                     }
                     catch (Exception e)
                     {
-                        string message = e.Message;
+                        VerweisManager.SendeAusnahme(e);
                     }
 
                     // Items wraps the old list, so it must be rebuilt after VirtualItems is
@@ -444,7 +444,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
                     }
                     catch (Exception e)
                     {
-                        string message = e.Message;
+                        VerweisManager.SendeAusnahme(e);
                     }
 
                     this.items = null;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using DatabaseLibrary;
@@ -174,7 +175,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
 
             // SqlQueryIncludeDatensatz is spliced in after the first " WHERE " as an OR condition,
             // so the query must contain that exact text for the extra rows to be counted.
-            var count = sqlQuery == null ? 0 : Convert.ToInt32(dbConn.getScalar($"SELECT COUNT(*) FROM ({(SqlQueryIncludeDatensatz == null ? sqlQuery : sqlQuery.Replace(" WHERE ", " WHERE " + SqlQueryIncludeDatensatz + " OR "))}) x"));
+            var count = sqlQuery == null ? 0 : Convert.ToInt32(dbConn.getScalar($"SELECT COUNT(*) FROM ({(SqlQueryIncludeDatensatz == null ? sqlQuery : new Regex(" WHERE ").Replace(sqlQuery, m => m.Value + SqlQueryIncludeDatensatz + " OR ", 1))}) x"));
 
             var suchwertAfterSort = false;
             if(count != VirtualItems.Count) {
@@ -199,7 +200,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
         /// <summary>
         /// Datenabhängige Sortierung
         /// </summary>
-        /// <param name="Direction">1: Up; 0: None; -1: Down</param>
+        /// <param name="Direction">1: Up; 0: Down; -1: None</param>
         public override void SortBy(int Column, sbyte Direction) {
             // Column -1 is allowed and clears the sort image and the column order; records put on
             // top still come first.
@@ -255,11 +256,10 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
 
                     // The query must match the count query and the current orderBy, otherwise
                     // LIMIT offsets point at the wrong rows.
-                    using(var dr = DbConnection.Current.getResultReaderEx(" " + (elter.SqlQueryIncludeDatensatz == null ? elter.sqlQuery : elter.sqlQuery.Replace(" WHERE ", " WHERE " + elter.SqlQueryIncludeDatensatz + " OR ")) + " " + elter.orderBy + $" LIMIT {index}, {CACHE_SIZE}")) {
-                        while(dr.Read()) {
-                            // This assumes the reader returns no more rows than VirtualItems holds
-                            // past index. If the table has grown since the count, this is not
-                            // guaranteed.
+                    using(var dr = DbConnection.Current.getResultReaderEx(" " + (elter.SqlQueryIncludeDatensatz == null ? elter.sqlQuery : new Regex(" WHERE ").Replace(elter.sqlQuery, m => m.Value + elter.SqlQueryIncludeDatensatz + " OR ", 1)) + " " + elter.orderBy + $" LIMIT {index}, {CACHE_SIZE}")) {
+                        while(index < elter.VirtualItems.Count && dr.Read()) {
+                            // Rows past the last item (the table has grown since the count) are
+                            // not shown until the list is counted again.
                             var item = (VirtualSqlItem<TDatensatz>)elter.VirtualItems[index];
                             if(!item.LviLoaded) {
                                 item.Datensatz = (TDatensatz)elter.datensatzPfad?.Invoke(dr);
