@@ -35,6 +35,9 @@ namespace Shopware6.Tests
                 Assert.True(kurz.AktualisierungNotwendig);
             }
             finally { fx.Server.TokenLebenszeit = 600; }
+
+            // the service keeps its client with the Bearer token
+            Assert.Equal("Bearer", new ShopwareService(fx.Url).Client.DefaultRequestHeaders.Authorization.Scheme);
         }
 
         [Fact]
@@ -56,7 +59,7 @@ namespace Shopware6.Tests
             listener.Start();
             string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
             listener.Stop();
-            // the login of the base constructor left a client in each pool, so none is made for the dead address
+            // the login of the base constructor left a client in the token request's pool, so none is made there for the dead address
             try
             {
                 new ShopwareService(url);

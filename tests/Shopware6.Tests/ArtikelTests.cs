@@ -52,6 +52,9 @@ namespace Shopware6.Tests
             Assert.Null(Gespeichert("product", artikel.Id));
             Assert.Null(Artikel.Laden(artikel.Id));
             Assert.False(artikel.Löschen());
+
+            // the price follows the rate of the given tax: 7 %
+            Assert.Equal(10.00m, Artikel.Neu("T-103", "Kaffee", fx.Id("tax", "name", "Ermäßigter Satz"), Basics.EuroId, 10.70m, autoSave: false).Preise[0].Netto);
         }
 
         [Fact]
@@ -61,6 +64,7 @@ namespace Shopware6.Tests
             Assert.Equal(new[] { Shirt }, Artikel.GetAlleArtikelIDs(DataFilterHelper.Filter_MinMax("stock", 20, 29)));
             Assert.Empty(Artikel.GetAlleArtikelIDs(SearchHelper.Join(new List<string> { JsonEqualsFilter.CreateFilterString("productNumber", "gibt es nicht") })));
             Assert.Equal("Muster GmbH", Artikel.Laden(Shirt).Hersteller.Name);
+            Assert.Equal(fx.Id("product-manufacturer", "name", "Muster GmbH"), Artikel.Laden(Shirt).HerstellerId);
         }
 
         [Fact]
@@ -96,6 +100,11 @@ namespace Shopware6.Tests
             var geladen = Artikel.Laden(Shirt);
             geladen.Preise[0].ListPrice = new ErweiterterArtikelpreis();
             geladen.LagerBestand = 1;
+            Assert.False(geladen.Speichern());
+            Assert.Equal(25, (int)Gespeichert("product", Shirt)["stock"]);
+            // a valid list price does not hide a regulation price without currency
+            geladen.Preise[0].ListPrice.WährungId = Basics.EuroId;
+            geladen.Preise[0].RegulationPrice = new ErweiterterArtikelpreis();
             Assert.False(geladen.Speichern());
             Assert.Equal(25, (int)Gespeichert("product", Shirt)["stock"]);
         }
@@ -159,6 +168,7 @@ namespace Shopware6.Tests
             }
             Assert.Null(Medium.Laden(medium.Id));
             Assert.Empty(Artikelmedium.GetMediaIDsFromProduct(fx.Id("product", "productNumber", "SW-2002")));
+            Assert.Throws<System.Net.Http.HttpRequestException>(() => Artikelmedium.GetMediaIDs("\"filter\":[{\"type\":\"unbekannt\",\"field\":\"productId\"}]"));
             Assert.Equal("product", StandardMediumOrdner.Laden(fx.Id("media-default-folder", "entity", "product")).Entity);
 
             var ohneOrdner = Medium.Neu("x.png", Guid.NewGuid());

@@ -7,6 +7,8 @@ using Shopware_6.Data.Singular;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 namespace Shopware6.Tests
@@ -117,6 +119,7 @@ namespace Shopware6.Tests
             var rechnung = erika.RechnungsAdresse;
             Assert.Equal(new[] { "Deutschland", "Bayern", "Frau" }, new[] { rechnung.Land.Name, rechnung.Bundesland.Name, rechnung.Anrede.Anzeige });
             Assert.Equal("Berlin", erika.VersandAdresse.Bundesland.Name);
+            Assert.Equal(("030 1234567", "3. Etage"), (erika.VersandAdresse.Telefon, erika.VersandAdresse.Adresszusatz1));
 
             var hans = Kunde.Laden(KundeId("Beispiel"), true);
             Assert.Equal("Herr Dr. Hans Beispiel", hans.Vollname);
@@ -136,6 +139,33 @@ namespace Shopware6.Tests
             Assert.Equal(fx.Id("order-address", "city", "Berlin"), lieferung.LieferadresseId);
             Assert.Equal("Express", lieferung.Versandart.Name);
             Assert.Null(Lieferdaten.GetLieferadresse(JsonEqualsFilter.CreateFilterString("orderId", BestellId("10003").ToHexString())));
+        }
+
+        [Fact]
+        public void BestellungsAdressen_MitTelefon()
+        {
+            var adressen = UniversalAdresse.GetBestellungsAdressen(JsonEqualsFilter.CreateFilterString("orderId", BestellId("10001").ToHexString()));
+            Assert.Equal("030 1234567", Assert.Single(adressen, a => a.Stadt == "Berlin").Telefon);
+        }
+
+        [Fact]
+        public void Versandart_ServerNichtDa_ClientBleibtImPool()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            listener.Stop();
+            // the pool then holds just these clients, in this order
+            var clients = Enumerable.Range(0, 20).Select(_ => HttpHelper.GetHttpClientJson()).ToList();
+            clients.ForEach(c => HttpHelper.ReturnHttpClientJson(c));
+            var master = Triade.Master;
+            new Triade(url, url + "api/", master.Cts);
+            try { Assert.Null(Versandart.Laden(fx.Id("shipping-method", "name", "Express"))); }
+            finally { Triade.Master = master; }
+
+            var danach = Enumerable.Range(0, 20).Select(_ => HttpHelper.GetHttpClientJson()).ToList();
+            danach.ForEach(c => HttpHelper.ReturnHttpClientJson(c));
+            Assert.All(danach, c => Assert.Contains(c, clients));
         }
     }
 }

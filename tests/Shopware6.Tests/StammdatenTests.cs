@@ -95,9 +95,11 @@ namespace Shopware6.Tests
         [Fact]
         public void Hersteller_MediumOrdner_und_weitere_Listen()
         {
-            Assert.Equal("Muster GmbH", Hersteller.Laden(fx.Id("product-manufacturer-translation", "name", "Muster GmbH")).Name);
+            Guid hersteller = fx.Id("product-manufacturer", "name", "Muster GmbH");
+            Assert.Equal("Muster GmbH", Hersteller.Laden(hersteller).Name);
             Assert.Equal("Produktmedien", MediumOrdner.Laden(fx.Id("media-folder", "name", "Produktmedien")).Name);
             Assert.Equal(new[] { 2, 2, 1, 1 }, new[] { Versandarten.Alle().Length, Zahlungsarten.Alle().Length, MedienOrdners.Alle().Length, Hersteller_Plrl.Alle().Length });
+            Assert.Equal(hersteller, ((BaseObject)Hersteller_Plrl.Alle().Single()).Id);
         }
     }
 }

@@ -95,6 +95,15 @@ namespace Shopware6.Tests
 
             Assert.Equal("{\"countryId\":\"00112233445566778899aabbccddeeff\",\"name\":\"Bayern\"}", jtw.Token.ToString(Formatting.None));
             Assert.Equal("price", Artikelpreis.stcReflektor.dictJsonTranslateFwd["Preise"]);
+
+            // an empty array is written as []
+            jtw = new JTokenWriter();
+            jtw.WriteStartObject();
+            writer = new JsonWriter_EXTRA(jtw, new Artikelpreis { Preise = new ErweiterterArtikelpreis[0], PreisAb = 1 });
+            Assert.True(writer.WriteJsonKvp(Artikelpreis.stcReflektor, "price"));
+            Assert.True(writer.WriteJsonKvp(Artikelpreis.stcReflektor, "quantityStart"));
+            jtw.WriteEndObject();
+            Assert.Equal("{\"price\":[],\"quantityStart\":1}", jtw.Token.ToString(Formatting.None));
         }
 
         [Fact]

@@ -28,9 +28,7 @@ namespace Shopware_6.Data.Plural
 
         public static Singular.Hersteller[] Alle()
         {
-            // The generic argument here is the list class itself, unlike the other lists, which
-            // pass the singular type.
-            var (res, obj) = HttpHelper2<Hersteller_Plrl>.AllObjects("product-manufacturer-translation", SwDeliveryRangeUrl.Q500P1);
+            var (res, obj) = HttpHelper2<Singular.Hersteller>.AllObjects("product-manufacturer", SwDeliveryRangeUrl.Q500P1);
             var lo = GetAllItems((res, obj));
             return lo;
         }

@@ -46,12 +46,11 @@ namespace Shopware_6.Data.Plural
 				var httpClient = HttpHelper.GetHttpClientJson();
 				using (var taskRequest = httpClient.SendAsync(httpRequestMessage))
 				{
-					taskRequest.Wait();
+					// The client goes back to the pool as soon as the response arrives or the send
+					// fails, before the body is read.
+					try { taskRequest.Wait(); }
+					finally { HttpHelper.ReturnHttpClientJson(httpClient, true); }
 					HttpResponseMessage httpResponseMessage = taskRequest.Result;
-
-					// The client goes back to the pool as soon as the response arrives, before the
-					// body is read.
-					HttpHelper.ReturnHttpClientJson(httpClient, true);
 
 					if (!httpResponseMessage.IsSuccessStatusCode)
 					{

@@ -152,7 +152,7 @@ namespace Shopware_6.Data.Singular
     /// <summary>
     /// Hersteller von manufacturerId
     /// </summary>
-    [JsonProperty("manufacturer"),
+    [JsonProperty("manufacturerId"),
      JsonConverter(typeof(CompressedGuidConverter))]
     public Guid? HerstellerId;
 
@@ -374,11 +374,12 @@ namespace Shopware_6.Data.Singular
         BruttoNettoVerknüpft = true,
         WährungId = währungId
       };
-      // A fixed factor of 1.19 and 2 decimals are applied, e.g. gross 11.90 gives net 10.00,
-      // whatever steuerId points to.
-      if (brutto) p.SetBrutto_Netto(preis, 1.19m,
+      // The factor comes from the rate of steuerId (19 % while that tax is unknown) with 2
+      // decimals, e.g. at 7 % gross 10.70 gives net 10.00.
+      decimal faktor = 1m + (Steuer.Laden(steuerId)?.Steuersatz ?? 19m) / 100m;
+      if (brutto) p.SetBrutto_Netto(preis, faktor,
                                     2);
-      else p.SetNetto_Brutto(preis, 1.19m,
+      else p.SetNetto_Brutto(preis, faktor,
                               2);
 
       Artikel a = new Artikel()
@@ -402,10 +403,8 @@ namespace Shopware_6.Data.Singular
     [Obsolete]
     public string GetUpdateJsonString()
     {
-      // Sets the stock to 123 before formatting and so marks stock as modified.
-      LagerBestand = 123;
       String tmp = string.Format(@"{{
-	{0}: ""2025-04-15T14:43:03.394+02:00"",
+	""{0}"": ""2025-04-15T14:43:03.394+02:00"",
 	""stock"": {1}
 }}", C_UpdatedAt, LagerBestand);
 

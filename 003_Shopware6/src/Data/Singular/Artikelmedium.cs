@@ -87,7 +87,7 @@ namespace Shopware_6.Data.Singular
     /// <returns></returns>
     public static Guid[] GetMediaIDsFromProduct(Guid productID)
     {
-      // Returns an empty array when the search fails, because GetMediaIDs never returns null.
+      // A failed search throws; GetMediaIDs never returns null.
       ProductMediaDataFilterHelper[] pmm = GetProductMediaDataFilterHelper(productID);
 
       List<Guid> tmpList = new List<Guid>();
@@ -164,27 +164,27 @@ namespace Shopware_6.Data.Singular
                                           HttpRequest.POST, urlTerm, body, out _);
       try
       {
-        // The client is returned to the helper right after the response arrives, before the body
-        // is read.
+        // The client is returned to the helper right after the response arrives or the send
+        // fails, before the body is read.
         HttpClient httpClient = HttpHelper.GetHttpClientJson();
 
         // als Task aufrufen, die bis zur Abarbeitung warten lassen
         // --------------------------------------------------------
         using (var tsk = httpClient.SendAsync(request))
         {
-          tsk.Wait();
+          try { tsk.Wait(); }
+          finally { HttpHelper.ReturnHttpClientJson(httpClient, true); }
           System.Net.Http.HttpResponseMessage
           resp = tsk.Result;  
-          HttpHelper.ReturnHttpClientJson(httpClient, true);
           if (!resp.IsSuccessStatusCode)
           {
             // The decoded body is only held locally; EnsureSuccessStatusCode then throws, and the
-            // catch below swallows it.
+            // catch below passes it on to the caller.
             String resContent = AsyncHelper.DecodeHttpResponseMessage(resp);
             resp.EnsureSuccessStatusCode();
           }
 
-          // NoContent falls through to the empty list, as does any exception.
+          // NoContent falls through to the empty list.
           if (resp.StatusCode != System.Net.HttpStatusCode.NoContent)
           {
             var tskStr = resp.Content.ReadAsStringAsync();
@@ -197,6 +197,7 @@ namespace Shopware_6.Data.Singular
       catch (Exception e)
       {
         String msg = e.Message;
+        throw;
       }
 
       return new List<ProductMediaDataFilterHelper>();

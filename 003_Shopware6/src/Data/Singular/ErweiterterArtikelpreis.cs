@@ -28,13 +28,14 @@ namespace Shopware_6.Data.Singular
 
 		/// <summary>
 		/// Returns 0 if valid and 1 for a missing currency. A nested failure is scaled, e.g. a list
-		/// price without currency gives 1000*1 = 1000. The list price is checked first and hides
-		/// the regulation price.
+		/// price without currency gives 1000*1 = 1000. The list price is checked first; a valid one
+		/// leaves the regulation price to be checked.
 		/// </summary>
 		public int Check()
         {
             if (WährungId == Guid.Empty) return 1;
-            if (ListPrice != null) return 1000 * ListPrice.Check();
+            int listenFehler = ListPrice?.Check() ?? 0;
+            if (listenFehler != 0) return 1000 * listenFehler;
             if (RegulationPrice != null) return 2000 * RegulationPrice.Check();
 
             return 0;

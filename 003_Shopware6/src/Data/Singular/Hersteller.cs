@@ -15,9 +15,9 @@ namespace Shopware_6.Data.Singular
     {
         [JsonIgnore]
         public const string className = nameof(Hersteller);
-        public const string StaticApiAlias = "product-manufacturer-translation";
-        public const string StaticKeyAlias = "product_manufacturer_translation";
-        public const string StaticOid = "productManufacturerTranslationId";
+        public const string StaticApiAlias = "product-manufacturer";
+        public const string StaticKeyAlias = "product_manufacturer";
+        public const string StaticOid = "productManufacturerId";
 
         [JsonProperty("name")]
         public string Name;

@@ -83,9 +83,9 @@ namespace Shopware_6.Data.Singular
                         // Wenn Property oder Feld vom Typ von Array.
 
                         Array? aValue = value as Array;
-                        // An empty array writes only the property name with no value. Elements
-                        // that do not implement IToJsonString are silently left out.
-                        if (aValue != null && aValue.Length > 0)
+                        // An empty array is written as []. Elements that do not implement
+                        // IToJsonString are silently left out.
+                        if (aValue != null)
                         {
                             this.jtw.WriteStartArray();
                             for (int i = 0; i < aValue.Length; i++)

@@ -55,9 +55,9 @@ namespace Shopware_6.Data.Singular
 
 		[JsonProperty("vatIds")] private string VAT_IDs;
 
-		[JsonProperty("phoneNumber"), JsonConverter(typeof(CompressedGuidConverter))] public string Telefon;
-		[JsonProperty("additionalAddressLine1"), JsonConverter(typeof(CompressedGuidConverter))] public string Adresszusatz1;
-		[JsonProperty("additionalAddressLine2"), JsonConverter(typeof(CompressedGuidConverter))] public string Adresszusatz2;
+		[JsonProperty("phoneNumber")] public string Telefon;
+		[JsonProperty("additionalAddressLine1")] public string Adresszusatz1;
+		[JsonProperty("additionalAddressLine2")] public string Adresszusatz2;
 
 		#endregion
 

@@ -82,11 +82,11 @@ namespace Shopware_6.Data.Singular
 
 				using (var task = c.SendAsync(request))
 				{
-					task.Wait();
+					// The client goes back to the pool right after the response arrives or the
+					// send fails, before the body is read.
+					try { task.Wait(); }
+					finally { Shopware_6.Base.HttpHelper.ReturnHttpClientJson(httpClient: c, mitStandardSprache: true); }
 					var response = task.Result;
-					// The client goes back to the pool right after the response arrives, before
-					// the body is read.
-					Shopware_6.Base.HttpHelper.ReturnHttpClientJson(httpClient: c, mitStandardSprache: true);
 
 					if (!response.IsSuccessStatusCode)
 					{

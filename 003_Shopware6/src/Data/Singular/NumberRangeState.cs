@@ -13,13 +13,13 @@ namespace Shopware_6.Data.Singular
 	public class NumberRangeState : Timestamps_CU, IObjectLoaderSupport, ICacher
 	{
 		public const string className = "NumberRangeState";
-		public const string StaticApiAlias = "numberRangeState";
+		public const string StaticApiAlias = "number-range-state";
 
 		/// <summary>
 		/// Last number handed out by the range.
 		/// </summary>
 		[JsonProperty("lastValue")] public long LetzterWert;
-		[JsonProperty("nameRange")] public Nummernkreis Nummernkreis;
+		[JsonProperty("numberRange")] public Nummernkreis Nummernkreis;
 		[JsonProperty("numberRangeId"), JsonConverter(typeof(CompressedGuidConverter))] public Guid NummernkreisId;
 
 		public override CacheMode Cache => Data.Plural.Nummernkreise.CacheMode;

@@ -26,8 +26,8 @@ namespace Shopware_6.Data.Singular
 
                 foreach (var customAttr in prop.CustomAttributes)
                 {
-                    // NotExportable or NonSerialized stop the attribute scan, and a member is left
-                    // out if its JsonProperty was not seen earlier.
+                    // NotExportable or NonSerialized leave the member out, whether they come before
+                    // or after its JsonProperty.
                     if (customAttr.AttributeType.Equals(typeof(NotExportableAttribute)) || customAttr.AttributeType.Equals(typeof(NonSerializedAttribute)))
                     {
                         flag = false;
@@ -38,11 +38,6 @@ namespace Shopware_6.Data.Singular
                     {
                         flag = true;
                         nxtName = JsonName(customAttr);
-
-                        if (nxtName != null)
-                        {
-                            break;
-                        }
                     }
                 }
 

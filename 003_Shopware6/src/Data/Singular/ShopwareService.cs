@@ -60,6 +60,7 @@ namespace Shopware_6.Data.Singular
 
       HttpHelper.BaseAddress = hostUri;
       client = HttpHelper.GetHttpClientJson(false, false);
+      bool angemeldet = false;
 
       try
       {
@@ -95,25 +96,22 @@ namespace Shopware_6.Data.Singular
         // Security-Objekt laden               
         Shopware_6.OAuth2.OAuth2Security.Init(hostUri, access_key_id, secret_access_key, null);
         Shopware_6.OAuth2.TokenStore ts;
-        // Only a successful token request sets the Bearer header; otherwise the client field is
-        // cleared.
+        // Only a successful token request sets the Bearer header and keeps the client; otherwise
+        // the finally block returns it to the helper and clears the field.
         if (OAuth2Security.RequestToken(out ts, hostUri))        
         {          
           // Bearer-Authentication vorbereiten          
           client.DefaultRequestHeaders.Authorization = ts.AuthHeaderValue;
 
           swHelper = new Triade(hostUri, swAdminApi, cts, true);
+          angemeldet = true;
         }
-        else
-          this.client = null;
       }
       finally
       {
-        // HttpClient wieder freigeben
-        if (client != null)
+        // HttpClient wieder freigeben, wenn die Anmeldung nicht gelang
+        if (!angemeldet)
         {
-          // The finally block runs on success too, so the client goes back to the helper and
-          // Client returns null after the constructor ends.
           HttpHelper.ReturnHttpClientJson(client, false);
           client = null;
         }

@@ -43,12 +43,12 @@ namespace Shopware_6.Data.Singular
                 HttpClient httpClient = HttpHelper.GetHttpClientJson();
                 using (Task<HttpResponseMessage> req = httpClient.SendAsync(httpReq))
                 {
-                    req.Wait();
+                    // The client goes back to the pool before the response is examined, also when
+                    // the send throws, so it is not held during parsing.
+                    try { req.Wait(); }
+                    finally { HttpHelper.ReturnHttpClientJson(httpClient, true); }
 
                     HttpResponseMessage httpResp = req.Result;
-                    // The client goes back to the pool before the response is examined, so it is
-                    // not held during parsing.
-                    HttpHelper.ReturnHttpClientJson(httpClient, true);
 
                     if (!httpResp.IsSuccessStatusCode)
                     {
@@ -137,8 +137,7 @@ namespace Shopware_6.Data.Singular
         public Guid? BundeslandId;
 
         [JsonProperty("phoneNumber")]
-        [JsonConverter(typeof(Json.CompressedGuidConverter))]
-        public Guid? Telefon;
+        public string Telefon;
 
         [JsonProperty("additionalAddressLine1")]
         public string ZusatzAdresse1;

@@ -128,12 +128,12 @@ namespace Shopware_6.Data.Singular
 
                 using (Task<HttpResponseMessage> req = httpClient.SendAsync(httpReq))
                 {
-                    req.Wait();
+                    // The pooled client is returned before the status check, also when the send
+                    // throws, so an exception cannot keep it.
+                    try { req.Wait(); }
+                    finally { HttpHelper.ReturnHttpClientJson(httpClient, true); }
 
                     HttpResponseMessage httpResp = req.Result;
-                    // The pooled client is returned before the status check so an exception cannot
-                    // keep it.
-                    HttpHelper.ReturnHttpClientJson(httpClient, true);
 
                     // Failure status throws here and ends up in the catch, which yields null.
                     httpResp.EnsureSuccessStatusCode();
