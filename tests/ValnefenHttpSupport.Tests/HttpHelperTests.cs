@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -54,6 +55,22 @@ namespace ValnefenHttpSupport.Tests
             ReturnHttpClientJson(ohneSprache, false);
             ReturnHttpClientJson(mitSprache, false);
             Assert.False(mitSprache.DefaultRequestHeaders.Contains(HeaderSwLangId));
+        }
+
+        [Fact]
+        public void Pool_LeerUndGleichzeitigGibtJedemThreadEinenClient()
+        {
+            var clients = new ConcurrentBag<HttpClient>();
+            var start = new Barrier(8);
+            Parallel.For(0, 8, new ParallelOptions { MaxDegreeOfParallelism = 8 }, _ =>
+            {
+                start.SignalAndWait();
+                for (int i = 0; i < 5000; i++)
+                    clients.Add(GetHttpClientJson(true, false));
+            });
+            Assert.Equal(40000, clients.Distinct().Count());
+            foreach (var client in clients)
+                client.Dispose();
         }
 
         [Fact]

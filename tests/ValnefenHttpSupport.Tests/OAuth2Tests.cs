@@ -21,6 +21,7 @@ namespace ValnefenHttpSupport.Tests
             Assert.Equal("client_credentials", new SwOAuthToken(SwClientId.Administration, SwGrantType.Client_Credentials, SwScopes.None).GrantType);
 
             Assert.True(passwort.UpdateRefreshToken(JObject.Parse("{\"expires_in\":600,\"refresh_token\":\"r1\"}")));
+            Assert.InRange(passwort.ValidUntil.Value, DateTime.UtcNow.AddSeconds(590), DateTime.UtcNow.AddSeconds(600));
             var refresh = JObject.Parse(JsonConvert.SerializeObject(passwort.CreateRefreshToken()));
             Assert.Equal("refresh_token", (string)refresh["grant_type"]);
             Assert.Equal("r1", (string)refresh["refresh_token"]);

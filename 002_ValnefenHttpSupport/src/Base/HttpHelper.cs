@@ -62,19 +62,12 @@ namespace Valnefen.HttpSupport.Base
         public static HttpClient GetHttpClientJson(bool mitAuthorisierung, bool mitStandardSprache)
         {
             var queue = mitStandardSprache ? ccqHttpClientJson : ccqHttpClientJsonNew;
-            if (queue.Count == 0)
+            if (!queue.TryDequeue(out HttpClient httpClient))
             {
                 // Authorization applies only to a newly created client; a pooled client keeps
                 // whatever it was built with.
-                queue.Enqueue(CreateHttpClient(BaseAddress, mitAuthorisierung));
+                httpClient = CreateHttpClient(BaseAddress, mitAuthorisierung);
                 httpClientJsonCount++;
-            }
-
-            // Another thread may take the client just added, so an empty dequeue is reported as an
-            // exception.
-            if (!queue.TryDequeue(out HttpClient httpClient))
-            {
-                throw new ApplicationException(MethodNameHelper.CallerMemberName(className, nameof(GetHttpClientJson)));
             }
 
             // The header is added once per client and keeps its first value even if SwLanguageIdx
@@ -213,7 +206,7 @@ namespace Valnefen.HttpSupport.Base
             }
             catch (Exception exc)
             {
-                var test = exc.Message;
+                plainErrorMsg = exc.Message;
             }
             return ResultCode.Error;
         }
@@ -256,7 +249,7 @@ namespace Valnefen.HttpSupport.Base
             }
             catch (Exception exc)
             {
-                var test = exc.Message;
+                plainErrorMsg = exc.Message;
             }
             return ResultCode.Error;
         }

@@ -83,9 +83,9 @@ namespace Valnefen.HttpSupport.OAuth2
             if (response.TryGetValue("refresh_token", out JToken jTokeX))
             {
                 RefreshToken = jTokeX.ToString();
-                // Overwrites the expiry set above with the current time whenever a refresh token
-                // arrives.
-                ValidUntil = DateTime.UtcNow;
+                // Without "expires_in" the token counts as expiring now.
+                if (jTok == null)
+                    ValidUntil = DateTime.UtcNow;
                 return true;
             }
             return false;
