@@ -35,14 +35,14 @@ namespace Shopware_6
      string requestUri,
      CancellationToken token)
      {
-      // Wait only bounds how long this call blocks; if the request is still running when Timeout
-      // expires, Result blocks again until it ends, and a faulted or cancelled task throws an
-      // AggregateException here.
-      HttpResponseMessage? response;
-      using (var task = client.GetAsync(requestUri, token))
+      // The request is cancelled once Timeout expires; a cancelled or failed request leaves
+      // response null.
+      HttpResponseMessage? response = null;
+      using (var cts = CancellationTokenSource.CreateLinkedTokenSource(token))
+      using (var task = client.GetAsync(requestUri, cts.Token))
       {
-       task.Wait(Timeout);
-       response = task.Result;
+       cts.CancelAfter(Timeout);
+       try { response = task.Result; } catch (AggregateException) { }
       }
       // Any non-success status is replaced by a fresh 409 response, so the caller never sees the
       // real status or body.

@@ -1,10 +1,15 @@
+using Newtonsoft.Json.Linq;
 using Shopware_6.Base;
 using Shopware_6.Data.Singular;
 using Shopware_6.OAuth2;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Shopware6.Tests
@@ -83,6 +88,30 @@ namespace Shopware6.Tests
             Assert.Equal(HttpStatusCode.OK, status);
             Assert.Equal(3, steuern.Count);
             Assert.Equal(ausgegeben + 1, fx.Server.AusgegebeneTokens);
+        }
+
+        [Fact]
+        public void ClientPools_ZweiNehmenGleichzeitig_JederBekommtEinen()
+        {
+            foreach (var (nimm, gib) in new (Func<HttpClient>, Action<HttpClient>)[] {
+                (() => HttpHelper.GetHttpClientJson(false, false), c => HttpHelper.ReturnHttpClientJson(c, false)),
+                (() => HttpHelper.GetHttpClientVndJson(false), HttpHelper.ReturnHttpClientVndJson) })
+            {
+                // every other client stays out, so the pool often holds just one when both take
+                var nehmer = Enumerable.Range(0, 2).Select(_ => Task.Factory.StartNew(() =>
+                {
+                    for (int i = 0; i < 20000; i++) { var c = nimm(); if (i % 2 == 0) gib(c); }
+                }, TaskCreationOptions.LongRunning)).ToArray();
+                Task.WaitAll(nehmer);
+            }
+        }
+
+        [Fact]
+        public void SwOAuthToken_AntwortMitLaufzeitUndRefreshToken_BleibtGültig()
+        {
+            var anfrage = new SwOAuthToken(SwOAuthToken.SwClientId.Administration, SwOAuthToken.SwGrantType.Password, SwOAuthToken.SwScopes.None);
+            Assert.True(anfrage.UpdateRefreshToken(JObject.Parse("{\"expires_in\":600,\"refresh_token\":\"r1\"}")));
+            Assert.InRange(anfrage.ValidUntil.Value, DateTime.UtcNow.AddSeconds(590), DateTime.UtcNow.AddSeconds(600));
         }
     }
 }

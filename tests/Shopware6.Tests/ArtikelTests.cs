@@ -7,8 +7,12 @@ using Shopware_6.Data.Plural;
 using Shopware_6.Data.Singular;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 
 namespace Shopware6.Tests
@@ -92,6 +96,13 @@ namespace Shopware6.Tests
 
             Assert.Equal(Guid.Empty, artikel.Id);
             Assert.DoesNotContain(fx.Server.Store.Datensätze("product"), d => (string)d["productNumber"] == "T-102");
+        }
+
+        [Fact]
+        public void Artikel_IsNewBisZumSpeichern()
+        {
+            Assert.True(Artikel.Neu("T-103", "Ungespeichert", fx.Id("tax", "name", "Standard-Satz"), Basics.EuroId, 10m, autoSave: false).IsNew);
+            Assert.False(Artikel.Laden(Shirt).IsNew);
         }
 
         [Fact]
@@ -204,6 +215,23 @@ namespace Shopware6.Tests
                 Assert.Null(AsyncHelper.DecodeHttpResponseMessage(SyncHelper.GetHelper(Triade.Master, client, Triade.Master.HostApiUri + "product").Item1));
             }
             finally { HttpHelper.ReturnHttpClientJson(client); }
+        }
+
+        [Fact]
+        public void SyncHelper_ServerStummOderNichtDa_409UndNullNachHöchstensTimeout()
+        {
+            var stumm = new TcpListener(IPAddress.Loopback, 0);
+            stumm.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)stumm.LocalEndpoint).Port}/";
+            using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+            var uhr = Stopwatch.StartNew();
+            var (antwort, objekt) = SyncHelper.GetHelper(client, url, CancellationToken.None);
+            Assert.Equal((HttpStatusCode.Conflict, null), (antwort.StatusCode, objekt));
+            Assert.InRange(uhr.ElapsedMilliseconds, SyncHelper.Timeout - 100, SyncHelper.Timeout + 2000);
+
+            stumm.Stop();
+            (antwort, objekt) = SyncHelper.GetHelper(client, url, CancellationToken.None);
+            Assert.Equal((HttpStatusCode.Conflict, null), (antwort.StatusCode, objekt));
         }
     }
 }

@@ -35,37 +35,52 @@ namespace Shopware_6.Base
         }
 
         /// <summary>
-        /// The client comes from HttpHelper's JSON pool and is handed back afterwards; if Load
-        /// throws, it is not returned.
+        /// The client comes from HttpHelper's JSON pool and is handed back afterwards, also when
+        /// Load throws.
         /// </summary>
         public static T Load<T>(string objectId, bool caching = true) where T : class, IObjectLoaderSupport, new()
         {
             HttpClient httpClient = HttpHelper.GetHttpClientJson();
-            var value = Load<T>(httpClient, objectId);
-            HttpHelper.ReturnHttpClientJson(httpClient);
-            return value;
+            try
+            {
+                return Load<T>(httpClient, objectId);
+            }
+            finally
+            {
+                HttpHelper.ReturnHttpClientJson(httpClient);
+            }
         }
 
         public static T Load<T>(Guid objectId, bool caching = true) where T : class, IObjectLoaderSupport, new()
         {
             HttpClient httpClient = HttpHelper.GetHttpClientJson();
-            var value = Load<T>(httpClient, GuidHelper.ToHexString(objectId));
-            HttpHelper.ReturnHttpClientJson(httpClient);
-            return value;
+            try
+            {
+                return Load<T>(httpClient, GuidHelper.ToHexString(objectId));
+            }
+            finally
+            {
+                HttpHelper.ReturnHttpClientJson(httpClient);
+            }
         }
 
         /// <summary>
         /// Blocks on the async load until it finishes or the master cancellation token fires, in
-        /// which case Wait throws before the client is returned.
+        /// which case Wait throws; the client is returned either way.
         /// </summary>
         public static T[] LoadArray<T>(Guid objectId) where T : class, IObjectLoaderSupport, new()
         {
             HttpClient httpClient = HttpHelper.GetHttpClientJson();
-            var value = LoadArrayAsync<T>(httpClient, objectId);
-            value.Wait(Triade.Master.Cts.Token);
-            T[] array = value.Result;
-            HttpHelper.ReturnHttpClientJson(httpClient);
-            return array;
+            try
+            {
+                var value = LoadArrayAsync<T>(httpClient, objectId);
+                value.Wait(Triade.Master.Cts.Token);
+                return value.Result;
+            }
+            finally
+            {
+                HttpHelper.ReturnHttpClientJson(httpClient);
+            }
         }
 
         public static async Task<T[]> LoadArrayAsync<T>(HttpClient httpClient, Guid objectId) where T : class, IObjectLoaderSupport, new()

@@ -74,10 +74,10 @@ namespace Shopware_6.Base
         }
 
         /// <summary>
-        /// True whenever an id is set, which is the reverse of what Speichern treats as new.
+        /// True while no id is set, as Speichern treats an object as new.
         /// </summary>
         [JsonIgnore]
-        public bool IsNew => id_ != Guid.Empty;
+        public bool IsNew => id_ == Guid.Empty;
 
         public void UpdateId(Guid id) => Id = id;
 
@@ -153,8 +153,7 @@ namespace Shopware_6.Base
 
         /// <summary>
         /// Builds a JSON fragment such as "associations":{"a":{},"b":{}}; the closing brace
-        /// overwrites the last comma. With no values it overwrites the opening brace, giving
-        /// "associations":}.
+        /// overwrites the last comma. With no values it gives "associations":{}.
         /// </summary>
         public static string CreateAssociations(params string[] values)
         {
@@ -164,7 +163,7 @@ namespace Shopware_6.Base
                 b.Append("\"" + i + "\":").Append("{},");
             }
 
-            b[b.Length - 1] = '}';
+            if (values.Length == 0) b.Append('}'); else b[b.Length - 1] = '}';
             return b.ToString();
         }
     }

@@ -213,15 +213,14 @@ namespace Shopware_6.Base
         {
             var optCCQ = mitStandardSprache ? ccqHttpClientJson : ccqHttpClientJsonNew;
 
-            // The count check and the dequeue are not atomic; a concurrent taker can empty the
-            // queue in between, which ends in the exception below.
-            if (optCCQ.Count == 0)
+            // A new client is made only when the dequeue finds the queue empty, so a concurrent
+            // taker cannot leave this call without one.
+            if (!optCCQ.TryDequeue(out HttpClient result))
             {
                 //relevant if we want to change the base address
-                optCCQ.Enqueue(CreateHttpClient(BaseAddress, mitAuthorisierung));
+                result = CreateHttpClient(BaseAddress, mitAuthorisierung);
                 httpClientJsonCount++;
             }
-            if (!optCCQ.TryDequeue(out HttpClient result)) { throw new ApplicationException(MethodNameHelper.CallerMemberName(className, nameof(GetHttpClientJson))); }
 
             if (mitAuthorisierung)
             {
@@ -252,14 +251,13 @@ namespace Shopware_6.Base
 
         public static HttpClient GetHttpClientVndJson(bool mitAuthorisierung = true)
         {
-            if (ccqHttpClientVndJson.Count == 0)
+            if (!ccqHttpClientVndJson.TryDequeue(out HttpClient result))
             {
                 // This client always gets the authorization flag and the current BaseAddress,
                 // whatever mitAuthorisierung says.
-                ccqHttpClientVndJson.Enqueue(CreateHttpClient("", true));
+                result = CreateHttpClient("", true);
                 httpClientVndJsonCount++;
             }
-            if (!ccqHttpClientVndJson.TryDequeue(out HttpClient result)) { throw new ApplicationException(MethodNameHelper.CallerMemberName(className, nameof(GetHttpClientVndJson))); }
 
             if (mitAuthorisierung)
             {
@@ -291,12 +289,18 @@ namespace Shopware_6.Base
                 HttpClient httpClient = GetHttpClientJson();
 
                 using Task<HttpResponseMessage> task0 = httpClient.SendAsync(request);
-                task0.Wait();
-                HttpResponseMessage responsMsg = task0.Result;
-
-                // The client goes back to the pool before the response is read; the response does
-                // not depend on the client.
-                ReturnHttpClientJson(httpClient);
+                HttpResponseMessage responsMsg;
+                try
+                {
+                    task0.Wait();
+                    responsMsg = task0.Result;
+                }
+                finally
+                {
+                    // The client goes back to the pool before the response is read, also when the
+                    // send fails; the response does not depend on the client.
+                    ReturnHttpClientJson(httpClient);
+                }
 
                 if (responsMsg.IsSuccessStatusCode == true) { return true; }
 
@@ -339,13 +343,18 @@ namespace Shopware_6.Base
                 HttpClient httpClient = optHttpClient ?? GetHttpClientJson(true, mitStandardSprache);
 
                 using Task<HttpResponseMessage> task0 = httpClient.SendAsync(request);
-                task0.Wait();
-
-                HttpResponseMessage responseMsg = task0.Result;
-
-                if (optHttpClient == null)
+                HttpResponseMessage responseMsg;
+                try
                 {
-                    ReturnHttpClientJson(httpClient, mitStandardSprache);
+                    task0.Wait();
+                    responseMsg = task0.Result;
+                }
+                finally
+                {
+                    if (optHttpClient == null)
+                    {
+                        ReturnHttpClientJson(httpClient, mitStandardSprache);
+                    }
                 }
                 statusCode = responseMsg.StatusCode;
                 if (!responseMsg.IsSuccessStatusCode)
@@ -385,13 +394,18 @@ namespace Shopware_6.Base
                 HttpClient httpClient = optHttpClient ?? GetHttpClientJson(false, mitStandardSprache);
 
                 using Task<HttpResponseMessage> task0 = httpClient.SendAsync(request);
-                task0.Wait();
-
-                HttpResponseMessage responseMsg = task0.Result;
-
-                if (optHttpClient == null)
+                HttpResponseMessage responseMsg;
+                try
                 {
-                    ReturnHttpClientJson(httpClient, mitStandardSprache);
+                    task0.Wait();
+                    responseMsg = task0.Result;
+                }
+                finally
+                {
+                    if (optHttpClient == null)
+                    {
+                        ReturnHttpClientJson(httpClient, mitStandardSprache);
+                    }
                 }
                 statusCode = responseMsg.StatusCode;
                 if (!responseMsg.IsSuccessStatusCode)

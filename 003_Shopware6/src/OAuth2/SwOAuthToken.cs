@@ -100,12 +100,12 @@ namespace Shopware_6.OAuth2
       if (response.TryGetValue("expires_in", out JToken? jt))
        ValidUntil = DateTime.UtcNow.AddSeconds(double.Parse(jt.ToObject<string>()));
 
-      // When a refresh token is present, ValidUntil is overwritten with the current time,
-      // replacing the expiry just computed.
+      // With a refresh token and no expiry known, ValidUntil becomes the current time; an
+      // expiry computed above stays.
       if (response.TryGetValue("refresh_token", out JToken? jt2))
        {
         RefreshToken = jt2.ToString();
-        ValidUntil = DateTime.UtcNow;
+        ValidUntil ??= DateTime.UtcNow;
         return true;
        }
       return false;
