@@ -100,12 +100,13 @@ namespace Shopware_6.OAuth2
       if (response.TryGetValue("expires_in", out JToken? jt))
        ValidUntil = DateTime.UtcNow.AddSeconds(double.Parse(jt.ToObject<string>()));
 
-      // With a refresh token and no expiry known, ValidUntil becomes the current time; an
-      // expiry computed above stays.
+      // With a refresh token and no expires_in in the reply, ValidUntil becomes the current
+      // time; an expiry computed above stays.
       if (response.TryGetValue("refresh_token", out JToken? jt2))
        {
         RefreshToken = jt2.ToString();
-        ValidUntil ??= DateTime.UtcNow;
+        if (jt == null)
+         ValidUntil = DateTime.UtcNow;
         return true;
        }
       return false;
