@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -60,10 +59,7 @@ namespace Shopware6.Tests
         [Fact]
         public void Anmeldung_ServerNichtDa_KeinTokenKeinAbsturz()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
-            listener.Stop();
+            string url = StandInFixture.UrlOhneServer();
             // the login of the base constructor left a client in the token request's pool, so none is made there for the dead address
             try
             {

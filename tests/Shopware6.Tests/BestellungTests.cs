@@ -7,8 +7,6 @@ using Shopware_6.Data.Singular;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 namespace Shopware6.Tests
@@ -151,10 +149,7 @@ namespace Shopware6.Tests
         [Fact]
         public void Versandart_ServerNichtDa_ClientBleibtImPool()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
-            listener.Stop();
+            string url = StandInFixture.UrlOhneServer();
             // the pool then holds just these clients, in this order
             var clients = Enumerable.Range(0, 20).Select(_ => HttpHelper.GetHttpClientJson()).ToList();
             clients.ForEach(c => HttpHelper.ReturnHttpClientJson(c));

@@ -3,6 +3,8 @@ using Shopware_6.Data.Singular;
 using Shopware6Server;
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 // 003 keeps process-wide static state (HttpHelper.BaseAddress, Triade.Master, client pools, caches,
@@ -32,6 +34,18 @@ namespace Shopware6.Tests
         /// </summary>
         public Guid Id(string entity, string feld, string wert)
             => new Guid((string)Server.Store.Datensätze(entity).First(d => (string)d[feld] == wert)["id"]);
+
+        /// <summary>
+        /// An address of 127.0.0.1 whose port was free a moment ago: nothing answers there.
+        /// </summary>
+        public static string UrlOhneServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            listener.Stop();
+            return url;
+        }
 
         public void Dispose() => Server.Dispose();
     }
