@@ -108,15 +108,15 @@ namespace Valnefen.HttpSupport.Base
         private static HttpRequestMessage createHttpRequestMessage(HttpRequest method, string uri, string content, bool addSwLanguageId = false, Guid? swLanguageID = null)
         {
             // Unknown values fall back to GET.
-            HttpMethod htpMethode = method == HttpRequest.DELETE ? HttpMethod.Delete
-                                  : method == HttpRequest.GET ? HttpMethod.Get
-                                  : method == HttpRequest.PATCH ? rmPatch
-                                  : method == HttpRequest.POST ? HttpMethod.Post
-                                  : method == HttpRequest.PUT ? HttpMethod.Put
-                                  : HttpMethod.Get;
+            HttpMethod httpMethode = method == HttpRequest.DELETE ? HttpMethod.Delete
+                                   : method == HttpRequest.GET ? HttpMethod.Get
+                                   : method == HttpRequest.PATCH ? rmPatch
+                                   : method == HttpRequest.POST ? HttpMethod.Post
+                                   : method == HttpRequest.PUT ? HttpMethod.Put
+                                   : HttpMethod.Get;
             var request = new HttpRequestMessage
             {
-                Method = htpMethode,
+                Method = httpMethode,
                 RequestUri = new Uri(Triade.Master.HostApiUri + uri)
             };
 

@@ -80,9 +80,9 @@ namespace Valnefen.HttpSupport.OAuth2
             if (response.TryGetValue("expires_in", out JToken jTok))
                 ValidUntil = DateTime.UtcNow.AddSeconds(double.Parse(jTok.ToObject<string>()));
 
-            if (response.TryGetValue("refresh_token", out JToken jTokeX))
+            if (response.TryGetValue("refresh_token", out JToken jTokRefresh))
             {
-                RefreshToken = jTokeX.ToString();
+                RefreshToken = jTokRefresh.ToString();
                 // Without "expires_in" the token counts as expiring now.
                 if (jTok == null)
                     ValidUntil = DateTime.UtcNow;
