@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Forms._BaseControls.TextBox;
-using Forms._BaseControls.VervollständigüngsListBox;
+using Forms._BaseControls.VervollständigungsListBox;
 using Forms._BaseDialogs;
 using WindowsControlLibrary.BaseControls.ListViewControl;
 
@@ -54,7 +54,7 @@ namespace FormsExample
         {
             var panel = new Panel { Dock = DockStyle.Fill };
             var empfänger = new ItemTextBox { Name = "empfaenger", Location = new Point(8, 8), Width = 500 };
-            var vorschläge = new VervollständigüngsListBox { Name = "vorschlaege", Location = new Point(8, 8 + empfänger.Height), Control = empfänger, Visible = false };
+            var vorschläge = new VervollständigungsListBox { Name = "vorschlaege", Location = new Point(8, 8 + empfänger.Height), Control = empfänger, Visible = false };
             // Vorschläge zum Getippten; wird das Angefangene beim Wechsel in die Liste zum Item (Textfeld leer bis auf Abstand), bleibt sie offen.
             empfänger.TextChangedAction = c =>
             {

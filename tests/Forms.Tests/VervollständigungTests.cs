@@ -3,13 +3,13 @@ using System.Linq;
 using System.Windows.Forms;
 using DatabaseLibrary;
 using Forms._BaseControls.TextBox;
-using Forms._BaseControls.VervollständigüngsListBox;
+using Forms._BaseControls.VervollständigungsListBox;
 using Xunit;
 
 namespace Forms.Tests
 {
     /// <summary>
-    /// VervollständigüngsListBox gegen MariaDB: Adressen "…@vlb.de" in mehreren der abgefragten Tabellen, nach jedem
+    /// VervollständigungsListBox gegen MariaDB: Adressen "…@vlb.de" in mehreren der abgefragten Tabellen, nach jedem
     /// Test entfernt.
     /// </summary>
     public class VervollständigungTests : IDisposable
@@ -40,7 +40,7 @@ namespace Forms.Tests
             Ui.Run(() =>
             {
                 var itemTextBox = new ItemTextBox { Width = 400 };
-                var liste = new VervollständigüngsListBox { Control = itemTextBox, Top = 30, Visible = false };
+                var liste = new VervollständigungsListBox { Control = itemTextBox, Top = 30, Visible = false };
                 var form = Ui.Zeigen(itemTextBox);
                 form.Controls.Add(liste);
                 var lbEmails = Ui.Feld<ListBox>(liste, "lbEmails");
@@ -78,7 +78,7 @@ namespace Forms.Tests
         [Fact]
         public void Adressen_AusAllenTabellen_AmSemikolonGeteilt_OhneDubletten_Sortiert()
         {
-            var adressen = Ui.Run(() => new VervollständigüngsListBox().LadeEmailAdressenAusDatenbank());
+            var adressen = Ui.Run(() => new VervollständigungsListBox().LadeEmailAdressenAusDatenbank());
             Assert.Equal(new[] { "amt@vlb.de", "Anna.Berg@vlb.de", "bernd@vlb.de", "max.berg@vlb.de" }
                 .Concat(Enumerable.Range(1, 25).Select(n => $"vlbkunde{n:00}@vlb.de")).Concat(new[] { "zora@vlb.de" }), adressen.Where(a => a.EndsWith("@vlb.de")));
             Assert.DoesNotContain(adressen, a => a.Trim() == "" || a == "0");

@@ -1,7 +1,7 @@
 -- Tables and columns that the SQL of 001_Forms names (MariaDB/MySQL, server started with
 -- lower_case_table_names=1 because the code writes both BildRahmen and bildrahmen).
 
--- e-mail addresses suggested by VervollständigüngsListBox
+-- e-mail addresses suggested by VervollständigungsListBox
 CREATE TABLE angehoerige (ID INT AUTO_INCREMENT PRIMARY KEY, aEmail VARCHAR(255));
 CREATE TABLE ansprechpartner (ID INT AUTO_INCREMENT PRIMARY KEY, aEMail VARCHAR(255), bPerEmail VARCHAR(255));
 CREATE TABLE bank (ID INT AUTO_INCREMENT PRIMARY KEY, aEMail VARCHAR(255));

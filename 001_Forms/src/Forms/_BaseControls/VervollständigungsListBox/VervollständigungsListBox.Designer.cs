@@ -1,6 +1,6 @@
-namespace Forms._BaseControls.VervollständigüngsListBox
+namespace Forms._BaseControls.VervollständigungsListBox
 {
-    partial class VervollständigüngsListBox
+    partial class VervollständigungsListBox
     {
         /// <summary> 
         /// Required designer variable.
@@ -44,13 +44,13 @@ namespace Forms._BaseControls.VervollständigüngsListBox
             this.lbEmails.Size = new System.Drawing.Size(300, 30);
             this.lbEmails.TabIndex = 1;
             // 
-            // VervollständigüngsListBox
+            // VervollständigungsListBox
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.lbEmails);
             this.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.Name = "VervollständigüngsListBox";
+            this.Name = "VervollständigungsListBox";
             this.Size = new System.Drawing.Size(300, 30);
             this.ResumeLayout(false);
 

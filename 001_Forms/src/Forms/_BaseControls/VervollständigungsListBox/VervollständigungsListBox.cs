@@ -8,12 +8,12 @@ using WindowsControlLibrary.Base;
 using WindowsControlLibrary.Benutzerverwaltung;
 using WindowsControlLibrary.Globalization;
 
-namespace Forms._BaseControls.VervollständigüngsListBox
+namespace Forms._BaseControls.VervollständigungsListBox
 {
     /// <summary>
     /// Wiederverwendbare *Email-Empfelungs"*Dropdown*" für beliebige Textboxen, ersetzt die kurzlebige Windowsklasse CVervollstaendigungsListBox aus CommonDialogs.
     /// </summary>
-    public partial class VervollständigüngsListBox : FenvitoUserControl
+    public partial class VervollständigungsListBox : FenvitoUserControl
     {
         /// <summary>
         /// Cache of all known addresses; empty means not yet loaded, so a database with no
@@ -73,7 +73,7 @@ namespace Forms._BaseControls.VervollständigüngsListBox
         /// Eine neue Email-Erkennung und -Empfehlung, die von CommonDialogs aus übertragen wurde, doch in Forms funktioniert.
         /// Es lade beim ersten mal alle für möglich Emails von diversen Tabellen und fügt sie der Gesammtliste hinzu. 
         /// </summary>
-        public VervollständigüngsListBox()
+        public VervollständigungsListBox()
         {
             InitializeComponent();
 
