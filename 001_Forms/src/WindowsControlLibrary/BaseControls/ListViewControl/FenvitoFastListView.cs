@@ -99,8 +99,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
         #endregion
 
 
-        #region A
-
         /// <summary>
         /// Wraps one record and builds its ListViewItem lazily; the item is dropped again on every
         /// Invalidate of the list.
@@ -174,10 +172,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
             }
         }
 
-        #endregion
-
-        #region B
-
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public override SelectedItemsBase SelectedItems
         {
@@ -230,10 +224,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
 
         private List<object> selectedDatensätzeOnClosing; // Falls beim Serien-Dialog über DataSource bzw. Visible-Änderung (Close) die Rezepte abgefragt werden
 
-        #endregion
-
-        #region G
-
         private bool visibleChangedInited;
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public override bool HasNeuItem => VirtualListSize == VirtualItems.Count + 1;
@@ -262,7 +252,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
             }
         }
 
-        #endregion
         public FenvitoFastListView()
         {
             InitializeComponent();
@@ -321,8 +310,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
                 }
             };
         }
-
-        #region Foo
 
         protected override void AddOrRemoveNeuItem()
         {
@@ -530,8 +517,6 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
             }
             return base.ProcessCmdKey(ref msg, keyData);
         }
-
-        #endregion
 
         #region New Interface
 
