@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ConsoleApp_OAuth2;
 using Shopware_6.Base;
 using Shopware_6.Data.Plural;
 using Shopware_6.Data.Singular;

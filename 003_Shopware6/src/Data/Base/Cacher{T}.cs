@@ -1,5 +1,5 @@
 using Shopware_6.Data.Interfaces;
-using ConsoleApp_OAuth2;
+using Shopware_6.Json;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-namespace ConsoleApp_OAuth2
+namespace Shopware_6.Json
  {
   /// <summary>
   /// Maps one JSON:API resource object; the sections besides id and type stay as raw JObjects.
