@@ -55,7 +55,7 @@ namespace Shopware6.Tests
             HttpHelper.GetHttpResponseMessage_and_Object(request, clone, out List<JObject> sprachen, out _, out _);
             Assert.Equal("{\"name\":\"Deutsch\",\"locale\":{\"code\":\"de-DE\"}}", Assert.Single(sprachen).ToString(Formatting.None));
 
-            var (_, seite) = HttpHelper2<Steuer>.AllObjects("tax", new SwDeliveryRangeUrl(2, 2));
+            var (_, seite) = HttpHelper<Steuer>.AllObjects("tax", new SwDeliveryRangeUrl(2, 2));
             Assert.Equal("?limit=2&page=2", new SwDeliveryRangeUrl(2, 2).ToString());
             Assert.Single((JArray)((JObject)seite)["data"]);
         }

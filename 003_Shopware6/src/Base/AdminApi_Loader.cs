@@ -20,7 +20,7 @@ namespace Shopware_6.Base
         /// Guids that yield null from GetObject are dropped, so the result can be shorter than the
         /// input and indexes need not line up.
         /// </summary>
-        public static ReadOnlyCollection<T> GetAllObjects<T>(Guid[] guids) where T : IObjectLoaderSupport2<T>, new()
+        public static ReadOnlyCollection<T> GetAllObjects<T>(Guid[] guids) where T : IObjectLoaderSupport<T>, new()
         {
             var helper = new T();
 
@@ -190,7 +190,7 @@ namespace Shopware_6.Base
             [JsonProperty("data")]
             public T Data;
         }
-        public interface IObjectLoaderSupport2<T>
+        public interface IObjectLoaderSupport<T>
         {
             T GetObject(Guid id);
         }

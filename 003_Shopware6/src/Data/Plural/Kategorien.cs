@@ -28,7 +28,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.Kategorie[] Alle()
         {
             // Loads every category through the paged all-objects helper with the Q500P1 range.
-            var (res, obj) = HttpHelper2<Singular.Kategorie>.AllObjects("category", SwDeliveryRangeUrl.Q500P1);
+            var (res, obj) = HttpHelper<Singular.Kategorie>.AllObjects("category", SwDeliveryRangeUrl.Q500P1);
             var lo = GetAllItems((res, obj));
             return lo;
         }

@@ -26,7 +26,7 @@ namespace Shopware_6.Data.Plural
 
         public static Singular.MediumOrdner[] Alle()
         {
-            var (res, obj) = HttpHelper2<Singular.MediumOrdner>.AllObjects("media-folder", SwDeliveryRangeUrl.Q500P1);
+            var (res, obj) = HttpHelper<Singular.MediumOrdner>.AllObjects("media-folder", SwDeliveryRangeUrl.Q500P1);
             var lo = GetAllItems((res, obj));
             return lo;
         }

@@ -32,7 +32,7 @@ namespace Shopware_6.Data.Plural
 		public static Regel[] Alle()
 		{
 			// Only the first page of up to 500 rules is requested.
-			var (result, codeAndContent) = HttpHelper2<Regel>.AllObjects("rule", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Regel>.AllObjects("rule", SwDeliveryRangeUrl.Q500P1);
 			return GetAllItems((result, codeAndContent));
 		}
 

@@ -80,7 +80,7 @@ namespace Shopware_6.Data.Plural
 
 		public static Sprache[] Alle()
 		{
-			var (result, codeAndContent) = HttpHelper2<Sprache>.AllObjects("language", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Sprache>.AllObjects("language", SwDeliveryRangeUrl.Q500P1);
 			return GetAllItems((result, codeAndContent));
 		}
 

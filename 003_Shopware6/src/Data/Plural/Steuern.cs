@@ -36,7 +36,7 @@ namespace Shopware_6.Data.Plural
 
 		public static Steuer[] Alle()
 		{
-			var (result, codeAndContent) = HttpHelper2<Steuer>.AllObjects("tax", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Steuer>.AllObjects("tax", SwDeliveryRangeUrl.Q500P1);
 			var steuern = GetAllItems((result, codeAndContent));
 
 			// The index is rebuilt from scratch on every call, so taxes removed in the shop drop

@@ -32,7 +32,7 @@ namespace Shopware_6.Data.Plural
 
         public static Singular.System_Config[] Alle()
         {
-            var (res, obj) = HttpHelper2<Singular.System_Config>.AllObjects("system-config", SwDeliveryRangeUrl.Q500P1);
+            var (res, obj) = HttpHelper<Singular.System_Config>.AllObjects("system-config", SwDeliveryRangeUrl.Q500P1);
             var lo = GetAllItems((res, obj));
             foreach (var o in lo) 
             {

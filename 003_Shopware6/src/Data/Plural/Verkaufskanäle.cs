@@ -83,7 +83,7 @@ namespace Shopware_6.Data.Plural
 
 		public static Verkaufskanal[] Alle()
 		{
-			var (result, codeAndContent) = HttpHelper2<Verkaufskanal>.AllObjects("sales-channel", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Verkaufskanal>.AllObjects("sales-channel", SwDeliveryRangeUrl.Q500P1);
 			return GetAllItems((result, codeAndContent));
 		}
 

@@ -33,7 +33,7 @@ namespace Shopware_6.Data.Plural
 		public static Versandart[] Alle()
 		{
 			// Only the first page of up to 500 entries is requested.
-			var (result, codeAndContent) = HttpHelper2<Versandart>.AllObjects("shipping-method", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Versandart>.AllObjects("shipping-method", SwDeliveryRangeUrl.Q500P1);
 			return GetAllItems((result, codeAndContent));
 		}
 	}

@@ -33,7 +33,7 @@ namespace Shopware_6.Data.Plural
 		public static Währung[] Alle()
 		{
 			// Only the first page of up to 500 entries is requested.
-			var (result, codeAndContent) = HttpHelper2<Währung>.AllObjects("currency", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Währung>.AllObjects("currency", SwDeliveryRangeUrl.Q500P1);
 			return GetAllItems((result, codeAndContent));
 		}
 	}

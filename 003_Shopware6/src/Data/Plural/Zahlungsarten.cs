@@ -30,7 +30,7 @@ namespace Shopware_6.Data.Plural
 		public static Zahlungsart[] Alle()
 		{
 			// Only the first page of up to 500 entries is requested.
-			var (result, codeAndContent) = HttpHelper2<Zahlungsart>.AllObjects("payment-method", SwDeliveryRangeUrl.Q500P1);
+			var (result, codeAndContent) = HttpHelper<Zahlungsart>.AllObjects("payment-method", SwDeliveryRangeUrl.Q500P1);
 			return GetAllItems((result, codeAndContent));
 		}
 	}

@@ -578,7 +578,7 @@ namespace Shopware_6.Data.Singular
     {
       // in den neuen Arbeitsspeicher üernehmen
       // --------------------------------------
-      var resp = HttpHelper2<Artikel>.AllObjects(StaticApiAlias, SwDeliveryRangeUrl.Q500P1);
+      var resp = HttpHelper<Artikel>.AllObjects(StaticApiAlias, SwDeliveryRangeUrl.Q500P1);
       // SwDeliveryRangeUrl.Q500P1 is the delivery range passed to the fetch; the cacher then
       // builds the array from the response.
       Artikel[] tmp = Cacher<Artikel>.GetAllItems(resp);

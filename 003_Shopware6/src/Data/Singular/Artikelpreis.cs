@@ -15,7 +15,7 @@ namespace Shopware_6.Data.Singular
 	/// Tiered price of one product: quantity range, per-currency prices and the rule that applies
 	/// them. Caching is off, so every load reaches the server.
 	/// </summary>
-	public class Artikelpreis : Timestamps_CU, IObjectLoaderSupport, Shopware_6.Base.AdminApi_Loader.IObjectLoaderSupport2<Artikelpreis>
+	public class Artikelpreis : Timestamps_CU, IObjectLoaderSupport, Shopware_6.Base.AdminApi_Loader.IObjectLoaderSupport<Artikelpreis>
 	{
 		[JsonIgnore] public const string className = nameof(Artikelpreis);
 		/// <summary>

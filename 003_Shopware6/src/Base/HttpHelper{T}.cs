@@ -9,7 +9,7 @@ namespace Shopware_6.Base
     /// <summary>
     /// Reads raw objects from the path under Triade.Master.HostApiUri.
     /// </summary>
-    public class HttpHelper2<T>
+    public class HttpHelper<T>
     {
         #region SW Connection - No Async
 
