@@ -97,7 +97,6 @@ namespace Forms._BaseDialogs
             {
                 while (r.Read())
                 {
-                    string rahmenName = r.GetString("aRahmenName");
                     cobRahmengröße.Items.Add(new RahmenItem
                     {
                         RahmenID = r.GetInt32("RahmenID"),
@@ -1265,7 +1264,7 @@ namespace Forms._BaseDialogs
 
             // The smaller scale keeps the whole image inside the area with its own proportions.
             // Example: a 3000x2000 image in 900x600 gives a scale of 0.3.
-            float scale = (float)Math.Min((float)containerWidth / imgW, (float)containerHeight / imgH);
+            float scale = Math.Min((float)containerWidth / imgW, (float)containerHeight / imgH);
             // A zero scale is replaced by 1 so the image keeps its own size.
             if (scale <= 0) scale = 1f;
 

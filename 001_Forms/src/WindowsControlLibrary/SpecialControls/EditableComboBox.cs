@@ -474,9 +474,9 @@ namespace WindowsControlLibrary.SpecialControls
 					List<object> einträge = new List<object>( reader.Rows );
 					IsoCode isoCode = User.Current.IsoCode;
 					while( reader.Read() ) {
-						string text = ( (DataRecord) reader ).GetString( 0 );
+						string text = reader.GetString( 0 );
 						if( zjsonSupport ) {
-							einträge.Add( new ZJson( isoCode, text, ( (DataRecord) reader ).GetInt32( 1 ) ) );
+							einträge.Add( new ZJson( isoCode, text, reader.GetInt32( 1 ) ) );
 						} else {
 							einträge.Add( text );
 						}

@@ -15,8 +15,6 @@ namespace Forms._BaseControls.Picker
         public KalenderForm()
         {
             InitializeComponent();
-
-            var user = WindowsControlLibrary.Benutzerverwaltung.User.Current;
         }
 
         public DateTime SelectedValue
