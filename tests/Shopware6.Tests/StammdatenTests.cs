@@ -31,8 +31,8 @@ namespace Shopware6.Tests
 
             Assert.Equal("Muster-Versand", System_Config.Shopname);
             Assert.Equal("Standard-Satz", System_Config.StandardSteuersatz.Name);
-            Assert.Equal("core.tax.defaultTaxRate", System_Config_Prlr.GetSystem_Config("core.tax.defaultTaxRate").ConfigurationKey);
-            Assert.Null(System_Config_Prlr.GetSystem_Config("gibt.es.nicht"));
+            Assert.Equal("core.tax.defaultTaxRate", System_Configs.GetSystem_Config("core.tax.defaultTaxRate").ConfigurationKey);
+            Assert.Null(System_Configs.GetSystem_Config("gibt.es.nicht"));
             Assert.Equal("Ermäßigter Satz", Steuern.GetTaxPerRate(7m).Name);
             Assert.Equal(2, Steuern.GetPerTaxesRate(19m).Length);
             Assert.Null(Steuern.GetTaxPerRate(5m));
@@ -98,8 +98,8 @@ namespace Shopware6.Tests
             Guid hersteller = fx.Id("product-manufacturer", "name", "Muster GmbH");
             Assert.Equal("Muster GmbH", Hersteller.Laden(hersteller).Name);
             Assert.Equal("Produktmedien", MediumOrdner.Laden(fx.Id("media-folder", "name", "Produktmedien")).Name);
-            Assert.Equal(new[] { 2, 2, 1, 1 }, new[] { Versandarten.Alle().Length, Zahlungsarten.Alle().Length, MedienOrdners.Alle().Length, Hersteller_Plrl.Alle().Length });
-            Assert.Equal(hersteller, ((BaseObject)Hersteller_Plrl.Alle().Single()).Id);
+            Assert.Equal(new[] { 2, 2, 1, 1 }, new[] { Versandarten.Alle().Length, Zahlungsarten.Alle().Length, MedienOrdners.Alle().Length, HerstellerListe.Alle().Length });
+            Assert.Equal(hersteller, ((BaseObject)HerstellerListe.Alle().Single()).Id);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Shopware_6.Data.Base
             Salutations = Anreden.Alle();
             NumberRanges = Nummernkreise.Alle();
             SaleChannels = Verkaufskanäle.Alle();
-            SystemConfig = System_Config_Prlr.Alle();
+            SystemConfig = System_Configs.Alle();
             CountieStates = Bundesländer.Alle();
             Units = Produkteinheiten.Alle();
             Categories = Kategorien.Alle();

@@ -21,7 +21,7 @@ namespace Shopware_6.Data.Plural
         static readonly string associations = Shopware_6.Base.BaseObject.CreateAssociations(new string[] {
             BestellPositionen.StaticKeyAlias,
             RechnungsAdresse.StaticKeyAlias,
-            LieferUngen.StaticKeyAlias
+            Lieferungen.StaticKeyAlias
         });
 
         static readonly string includes = "";

@@ -32,17 +32,17 @@ namespace Shopware_6.Data.Singular
         public Guid? SpracheId;
 
         /// <summary>
-        /// Cache mode and refresh come from Hersteller_Plrl, so all manufacturers share one
+        /// Cache mode and refresh come from HerstellerListe, so all manufacturers share one
         /// setting.
         /// </summary>
         [JsonIgnore]
-        public int CacheRefresh => Hersteller_Plrl.CacheRefresh;
+        public int CacheRefresh => HerstellerListe.CacheRefresh;
 
         [JsonIgnore]
         public override string ApiAlias => StaticApiAlias;
 
         [JsonIgnore]
-        public override CacheMode Cache => Hersteller_Plrl.CacheMode;
+        public override CacheMode Cache => HerstellerListe.CacheMode;
 
         [JsonIgnore]
         public string UrlTerm => StaticApiAlias;
@@ -66,7 +66,7 @@ namespace Shopware_6.Data.Singular
         /// </summary>
         public static Hersteller Laden(Guid? id)
         {
-            return Cacher<Hersteller>.GetCachedValue_or_Reload(id, Hersteller_Plrl.CacheRefresh);
+            return Cacher<Hersteller>.GetCachedValue_or_Reload(id, HerstellerListe.CacheRefresh);
         }
 
         public override string ToString()

@@ -35,11 +35,11 @@ namespace Shopware_6.Data.Singular
       cm = Plural.Steuern.CacheMode;
       cm = Plural.Nummernkreise.CacheMode;
       cm = Plural.Verkaufskanäle.CacheMode;
-      cm = Plural.System_Config_Prlr.CacheMode;
+      cm = Plural.System_Configs.CacheMode;
       cm = Plural.Produkteinheiten.CacheMode;
       cm = Plural.Kategorien.CacheMode;
       cm = Plural.Währungen.CacheMode;
-      cm = Plural.Hersteller_Plrl.CacheMode;
+      cm = Plural.HerstellerListe.CacheMode;
       cm = Plural.MedienOrdners.CacheMode;
     }
 

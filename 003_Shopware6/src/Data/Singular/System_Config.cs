@@ -65,7 +65,7 @@ namespace Shopware_6.Data.Singular
     /// Cache-Zeitdauer
     /// </summary>
     [JsonIgnore]
-    public int CacheRefresh => Plural.System_Config_Prlr.CacheRefresh;
+    public int CacheRefresh => Plural.System_Configs.CacheRefresh;
 
     /// <summary>
     /// REST-End-Point, je Serverklasse überschrieben
@@ -77,7 +77,7 @@ namespace Shopware_6.Data.Singular
     /// Container für Object-Caching
     /// </summary>
     [JsonIgnore]
-    public override CacheMode Cache => Plural.System_Config_Prlr.CacheMode;
+    public override CacheMode Cache => Plural.System_Configs.CacheMode;
 
     /// <summary>
     /// URL-Bezeichnung, je Serverklasse überschrieben
@@ -115,7 +115,7 @@ namespace Shopware_6.Data.Singular
       // A null or unknown id is passed to the cacher unchanged; the refresh interval is shared
       // with the plural list.
       return Cacher<System_Config>.GetCachedValue_or_Reload(id,
-                                                            Plural.System_Config_Prlr.CacheRefresh);
+                                                            Plural.System_Configs.CacheRefresh);
     }
 
     /// <summary>
@@ -154,13 +154,13 @@ namespace Shopware_6.Data.Singular
     {
       // Returns null when the key is absent or has no value; a non-string token is converted by
       // ToObject.
-      return Plural.System_Config_Prlr.GetSystem_Config(key)?.ConfigurationValue?.ToObject<string>();
+      return Plural.System_Configs.GetSystem_Config(key)?.ConfigurationValue?.ToObject<string>();
     }
 
     private static Guid? getGuid(string key)
     {
       // ToObject<Guid> throws if the stored value is not in a Guid format.
-      return (Plural.System_Config_Prlr.GetSystem_Config(key)?.ConfigurationValue?.ToObject<Guid>());
+      return (Plural.System_Configs.GetSystem_Config(key)?.ConfigurationValue?.ToObject<Guid>());
     }
 
     /// <summary>

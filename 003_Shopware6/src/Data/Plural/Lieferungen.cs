@@ -3,7 +3,7 @@ using Shopware_6.Data.Base;
 
 namespace Shopware_6.Data.Plural
 {
-    public class LieferUngen
+    public class Lieferungen
     {
         /// <summary>
         /// Association key for an order's deliveries.

@@ -9,7 +9,7 @@ namespace Shopware_6.Data.Plural
     /// System settings, cached permanently, with a side index that maps each configuration key to
     /// its id.
     /// </summary>
-    public class System_Config_Prlr : Cacher<Singular.System_Config>
+    public class System_Configs : Cacher<Singular.System_Config>
     {
         /// <summary>
         /// Filled only by Alle(). Until that has run, GetSystem_Config finds no keys.
@@ -19,7 +19,7 @@ namespace Shopware_6.Data.Plural
         public static int CacheRefresh = 600;
         public static CacheMode CacheMode = CacheMode.Permanent;
 
-        static System_Config_Prlr()
+        static System_Configs()
         {
             LadeItemDlgt = new LadeItemDelegate(dlgt4Laden);
             DictCacheTO.Add(typeof(Singular.System_Config), (CacheMode, CacheRefresh));

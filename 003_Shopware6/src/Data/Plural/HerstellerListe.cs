@@ -8,12 +8,12 @@ namespace Shopware_6.Data.Plural
     /// Manufacturer list. The entry is cached permanently and carries a refresh value of 600
     /// seconds (10 minutes).
     /// </summary>
-    public class Hersteller_Plrl : Cacher<Singular.Hersteller>
+    public class HerstellerListe : Cacher<Singular.Hersteller>
     {
         public static int CacheRefresh = 600;
         public static CacheMode CacheMode = CacheMode.Permanent;
 
-        static Hersteller_Plrl()
+        static HerstellerListe()
         {
             LadeItemDlgt = new LadeItemDelegate(dlgt4Laden);
             // Registering the type in the static constructor must come before the first lookup. A
