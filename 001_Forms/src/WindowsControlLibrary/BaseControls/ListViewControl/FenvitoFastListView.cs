@@ -600,7 +600,7 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl
                 {
                     // Rows not yet loaded are built only within 150 rows of the scroll offset;
                     // farther ones get the shared blank row until a later request.
-                    if (virt.LviLoaded || e.ItemIndex < ScrollBarOffsetY() + 150)
+                    if (virt.LviLoaded || e.ItemIndex < ScrollBarOffsetY() + FenvitoSqlListView.CACHE_SIZE)
                         e.Item = virt.Lvi ?? virt.LoadLvi();
                     else
                         e.Item = empty ?? (empty = new ListViewItem(new string[this.Columns.Count]));
