@@ -85,7 +85,7 @@ namespace Shopware6.Tests
             var reflektor = new Reflektor(typeof(Bundesland));
             var jtw = new JTokenWriter();
             jtw.WriteStartObject();
-            var writer = new JsonWriter_EXTRA(jtw, new Bundesland { LandId = land, Name = "Bayern" });
+            var writer = new JsonKvpWriter(jtw, new Bundesland { LandId = land, Name = "Bayern" });
 
             Assert.True(writer.WriteJsonKvp(reflektor, "countryId"));
             Assert.True(writer.WriteJsonKvp(reflektor, "name"));
@@ -99,7 +99,7 @@ namespace Shopware6.Tests
             // an empty array is written as []
             jtw = new JTokenWriter();
             jtw.WriteStartObject();
-            writer = new JsonWriter_EXTRA(jtw, new Artikelpreis { Preise = new ErweiterterArtikelpreis[0], PreisAb = 1 });
+            writer = new JsonKvpWriter(jtw, new Artikelpreis { Preise = new ErweiterterArtikelpreis[0], PreisAb = 1 });
             Assert.True(writer.WriteJsonKvp(Artikelpreis.stcReflektor, "price"));
             Assert.True(writer.WriteJsonKvp(Artikelpreis.stcReflektor, "quantityStart"));
             jtw.WriteEndObject();

@@ -9,12 +9,12 @@ namespace Shopware_6.Data.Singular
     /// <summary>
     /// Zu löschende Kopien von existierenden Klassen zu temporären Beseitigungszwecken müssender Defizienzen.
     /// </summary>
-    public class JsonWriter_EXTRA
+    public class JsonKvpWriter
     {
         #region Lokale Properties
 
         private JTokenWriter jtw;
-        private object obJect;
+        private object objekt;
 
         #endregion
 
@@ -23,18 +23,18 @@ namespace Shopware_6.Data.Singular
         /// <summary>
         /// Starts with a fresh token writer, so the result is an independent JSON fragment.
         /// </summary>
-        public JsonWriter_EXTRA(object value)
+        public JsonKvpWriter(object value)
         {
             this.jtw = new JTokenWriter();
-            this.obJect = value;
+            this.objekt = value;
         }
         /// <summary>
         /// Appends to a writer supplied by the caller, for example when building a larger object.
         /// </summary>
-        public JsonWriter_EXTRA(JTokenWriter jtw, object value)
+        public JsonKvpWriter(JTokenWriter jtw, object value)
         {
             this.jtw = jtw;
-            this.obJect = value;
+            this.objekt = value;
         }
 
         #endregion
@@ -57,11 +57,11 @@ namespace Shopware_6.Data.Singular
                 // check below relies on that.
                 if (reflektor.dictJsonPropStc.TryGetValue(ms, out PropertyInfo? pi))
                 {
-                    value = pi.GetValue(obJect);
+                    value = pi.GetValue(objekt);
                 }
                 else if (reflektor.dictJsonFieldStc.TryGetValue(ms, out fx))
                 {
-                    value = fx.GetValue(obJect);
+                    value = fx.GetValue(objekt);
                 }
 
                 // Null members are skipped entirely, so no key is written and the method returns

@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Shopware_6.Base
 {
-	public class SwError_BadRequest2
+	public class SwError_BadRequest
 	{
 		[JsonProperty("errors")]
 		public IErrorDetailBase[] Errors;
