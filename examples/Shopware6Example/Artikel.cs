@@ -42,7 +42,7 @@ namespace Shopware6Example
             Console.WriteLine($"Geladen: {geladen.ArtikelNummer} {geladen.Bezeichnung}, Steuer aus dem Cache: {Cacher<Steuer>.GetCachedValue(steuer.Id, true)}");
 
             geladen.LagerBestand = 40;
-            Console.WriteLine($"Lagerbestand 40 gespeichert: {geladen.Speichern()}; neu geladen: {Artikel.Laden(neu.Id).LagerBestand}, geändert {geladen.Akualisiert:u}");
+            Console.WriteLine($"Lagerbestand 40 gespeichert: {geladen.Speichern()}; neu geladen: {Artikel.Laden(neu.Id).LagerBestand}, geändert {geladen.Aktualisiert:u}");
             var ohneWährung = Artikel.Laden(neu.Id);
             ohneWährung.Preise[0].WährungId = Guid.Empty;
             ohneWährung.LagerBestand = 1;

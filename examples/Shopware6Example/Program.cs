@@ -45,11 +45,11 @@ namespace Shopware6Example
             Basics.Init();
 
             Console.WriteLine($"Shop: {System_Config.Shopname}");
-            Console.WriteLine($"Sprachen: {string.Join(", ", Basics.Languages.Select(s => $"{s.Name} ({s.LoCaLe?.IetfLanguageTag})"))}; Arbeitssprache {HttpHelper.SwLanguageIdx}");
+            Console.WriteLine($"Sprachen: {string.Join(", ", Basics.Languages.Select(s => $"{s.Name} ({s.Locale?.IetfLanguageTag})"))}; Arbeitssprache {HttpHelper.SwLanguageIdx}");
             Console.WriteLine($"Steuern: {string.Join(", ", Basics.Taxes.Select(t => t.ToString()))}; Standard: {System_Config.StandardSteuersatz}");
             Console.WriteLine($"Steuern zu 19 %: {Steuern.GetPerTaxesRate(19m)?.Length ?? 0}");
             Console.WriteLine($"Währungen: {string.Join(", ", Basics.Currencies.Select(w => $"{w.Name} {w.Währungszeichen}"))}; Euro-Id {Basics.EuroId.ToHexString()}");
-            Console.WriteLine($"Länder: {string.Join(", ", Basics.Counties.Select(l => l.Name))}; Bundesländer: {string.Join(", ", Basics.CountieStates.Select(b => b.Name))}");
+            Console.WriteLine($"Länder: {string.Join(", ", Basics.Countries.Select(l => l.Name))}; Bundesländer: {string.Join(", ", Basics.CountryStates.Select(b => b.Name))}");
             Console.WriteLine($"Anreden: {string.Join(", ", Basics.Salutations.Select(a => a.Anzeige))}; Einheiten: {string.Join(", ", Basics.Units.Select(e => e.Bezeichnung))}");
             Console.WriteLine($"Kategorien: {string.Join(", ", Basics.Categories.Select(k => $"{string.Join(" > ", k.ParentCategories.Append(k.breadcrumb.Last().ToString()))}"))}");
             Console.WriteLine($"Regeln: {string.Join(", ", Basics.Rules.Select(r => $"{r.Name}{(r.Bereiche.HasFlag(Regel.ModulTyp.Payment) ? " [Zahlung]" : "")}"))}");

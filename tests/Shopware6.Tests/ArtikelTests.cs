@@ -50,7 +50,7 @@ namespace Shopware6.Tests
                 Assert.True(geladen.Speichern());
                 Assert.Equal(7, (int)Gespeichert("product", artikel.Id)["stock"]);
                 Assert.Null(Gespeichert("product", artikel.Id)["weight"]);
-                Assert.NotNull(geladen.Akualisiert);
+                Assert.NotNull(geladen.Aktualisiert);
             }
             finally { Assert.True(artikel.Löschen()); }
             Assert.Null(Gespeichert("product", artikel.Id));

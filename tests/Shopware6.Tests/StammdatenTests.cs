@@ -16,14 +16,14 @@ namespace Shopware6.Tests
         [Fact]
         public void BasicsInit_FülltStammdatenUndSprachIds()
         {
-            Assert.Equal("de-DE", Basics.Deutsch.LoCaLe.IetfLanguageTag);
+            Assert.Equal("de-DE", Basics.Deutsch.Locale.IetfLanguageTag);
             Assert.Equal("English", Basics.Englisch.Name);
             Assert.Equal(Basics.Deutsch.Id.ToHexString(), HttpHelper.SwLanguageId_GER);
             Assert.Equal(Basics.Englisch.Id.ToHexString(), HttpHelper.SwLanguageId_ENG);
             Assert.Equal(HttpHelper.SwLanguageId_GER, HttpHelper.SwLanguageIdx);
             Assert.Equal(fx.Id("currency", "isoCode", "EUR"), Basics.EuroId);
-            Assert.Equal(new[] { 3, 3, 2, 3, 2, 2, 2, 2, 2, 2 }, new[] { Basics.Rules.Length, Basics.Taxes.Length, Basics.Counties.Length,
-                Basics.CountieStates.Length, Basics.Salutations.Length, Basics.NumberRanges.Length, Basics.SaleChannels.Length,
+            Assert.Equal(new[] { 3, 3, 2, 3, 2, 2, 2, 2, 2, 2 }, new[] { Basics.Rules.Length, Basics.Taxes.Length, Basics.Countries.Length,
+                Basics.CountryStates.Length, Basics.Salutations.Length, Basics.NumberRanges.Length, Basics.SaleChannels.Length,
                 Basics.SystemConfig.Length, Basics.Units.Length, Basics.Categories.Length });
             Assert.Equal(Regel.ModulTyp.Payment, Basics.Rules.Single(r => r.Name == "Vorkasse erlaubt").Bereiche);
             Assert.Equal("Kilogramm", Basics.Units.Single(e => e.Kurzzeichen == "kg").Bezeichnung);
@@ -53,7 +53,7 @@ namespace Shopware6.Tests
                 // expired after 0 seconds: reloaded through LadeItemDlgt and put into the cache
                 Assert.Equal("Deutsch (neu)", Cacher<Sprache>.GetCachedValue_or_Reload(id, 0).Name);
                 Assert.Equal("Deutsch (neu)", Sprache.Laden(id).Name);
-                Assert.Equal("de-DE", Sprache.Laden(id).LoCaLe.IetfLanguageTag);
+                Assert.Equal("de-DE", Sprache.Laden(id).Locale.IetfLanguageTag);
             }
             finally { lock (fx.Server.Store) datensatz["name"] = "Deutsch"; }
 

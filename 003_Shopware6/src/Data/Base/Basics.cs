@@ -17,9 +17,9 @@ namespace Shopware_6.Data.Base
     {
         public static Kategorie[] Categories { get; private set; }
 
-        public static Land[] Counties { get; private set; }
+        public static Land[] Countries { get; private set; }
 
-        public static Bundesland[] CountieStates { get; private set; }
+        public static Bundesland[] CountryStates { get; private set; }
 
         public static Währung[] Currencies { get; private set; }
 
@@ -51,7 +51,7 @@ namespace Shopware_6.Data.Base
             // HttpHelper language ids depend on them.
             Languages = Sprachen.AlleEx();
             // Only the exact tag "de-DE" counts as German.
-            Deutsch = Languages.FirstOrDefault(x => x.LoCaLe?.IetfLanguageTag == "de-DE");
+            Deutsch = Languages.FirstOrDefault(x => x.Locale?.IetfLanguageTag == "de-DE");
             if (Deutsch != null)
             {
                 HttpHelper.SwLanguageId_GER = GuidHelper.ToHexString(Deutsch.Id);
@@ -61,7 +61,7 @@ namespace Shopware_6.Data.Base
 
             // Any tag starting with "en-" counts as English, and the first match in the server's
             // order wins.
-            if (Englisch == null) Englisch = Languages.FirstOrDefault(x => x.LoCaLe?.IetfLanguageTag.StartsWith("en-") ?? false);
+            if (Englisch == null) Englisch = Languages.FirstOrDefault(x => x.Locale?.IetfLanguageTag.StartsWith("en-") ?? false);
             if (Englisch != null)
             {
                 HttpHelper.SwLanguageId_ENG = GuidHelper.ToHexString(Englisch.Id);
@@ -71,12 +71,12 @@ namespace Shopware_6.Data.Base
 
             Rules = Regeln.Alle();
             Taxes = Steuern.Alle();
-            Counties = Länder.Alle();
+            Countries = Länder.Alle();
             Salutations = Anreden.Alle();
             NumberRanges = Nummernkreise.Alle();
             SaleChannels = Verkaufskanäle.Alle();
             SystemConfig = System_Configs.Alle();
-            CountieStates = Bundesländer.Alle();
+            CountryStates = Bundesländer.Alle();
             Units = Produkteinheiten.Alle();
             Categories = Kategorien.Alle();
             Currencies = Währungen.Alle();

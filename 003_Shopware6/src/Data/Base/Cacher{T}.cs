@@ -131,7 +131,7 @@ namespace Shopware_6.Data.Base
                 // An entry replaces the cached one when the cached one has no update time or is
                 // older than the new update time, or the new creation time if no update time is
                 // given.
-                if (val.Akualisiert == null || val.Akualisiert < (nValue.Akualisiert ?? nValue.Erstellt))
+                if (val.Aktualisiert == null || val.Aktualisiert < (nValue.Aktualisiert ?? nValue.Erstellt))
                 {
                     DictCacheTS[nValue.Id] = new(DateTime.UtcNow, nValue);
                     return -1;
@@ -188,7 +188,7 @@ namespace Shopware_6.Data.Base
                 if (DictCacheTS.TryGetValue(nValue.Id, out var xValue))
                 {
                     var val = xValue.Item2;
-                    if (val.Akualisiert == null || val.Akualisiert < (nValue.Akualisiert ?? nValue.Erstellt))
+                    if (val.Aktualisiert == null || val.Aktualisiert < (nValue.Aktualisiert ?? nValue.Erstellt))
                     {
                         DictCacheTS[nValue.Id] = new(DateTime.UtcNow, nValue);
                         flag = true;

@@ -17,7 +17,7 @@ namespace Shopware_6.Data.Base
         /// output.
         /// </summary>
         [JsonProperty("updatedAt", Order = -1000002)]
-        public DateTime? Akualisiert { get; set; }
+        public DateTime? Aktualisiert { get; set; }
 
         [JsonProperty("createdAt", Order = -1000003)]
         public DateTime? Erstellt { get; set; }
@@ -30,7 +30,7 @@ namespace Shopware_6.Data.Base
 
         public void UpdateTimestamps(ITimestamps_CU value)
         {
-            Akualisiert = value.Akualisiert;
+            Aktualisiert = value.Aktualisiert;
             Erstellt = value.Erstellt;
         }
 

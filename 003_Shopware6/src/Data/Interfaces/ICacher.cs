@@ -5,7 +5,7 @@ namespace Shopware_6.Data.Interfaces
 {
     public interface ICacher
     {
-        DateTime? Akualisiert { get; }
+        DateTime? Aktualisiert { get; }
 
         CacheMode Cache { get; }
 

@@ -8,6 +8,6 @@ namespace Shopware_6.Data.Interfaces
         /// <summary>
         /// Last update time; null if never updated.
         /// </summary>
-        DateTime? Akualisiert { get; set; }
+        DateTime? Aktualisiert { get; set; }
     }
 }

@@ -33,7 +33,7 @@ namespace Shopware_6.Data.Singular
         #region Public Fields
 
         [JsonProperty("locale")]
-        public Locale LoCaLe;
+        public Locale Locale;
 
         /// <summary>
         /// Ids arrive in the API's compressed hex form and are converted to Guid by the converter.
@@ -98,9 +98,9 @@ namespace Shopware_6.Data.Singular
         public bool UpdateIetfLanguageTag(Sprache value)
         {
             // An existing locale on value is never overwritten.
-            if (LoCaLe != null && value.LoCaLe == null)
+            if (Locale != null && value.Locale == null)
             {
-                value.LoCaLe = LoCaLe;
+                value.Locale = Locale;
 
                 return true;
             }
