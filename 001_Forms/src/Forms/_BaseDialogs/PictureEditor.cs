@@ -578,13 +578,13 @@ namespace Forms._BaseDialogs
                 {
                     // The image is copied into a new Bitmap before drawing; the copy is disposed
                     // afterwards.
-                    Bitmap orginalservice = new Bitmap(originalImage);
+                    Bitmap originalKopie = new Bitmap(originalImage);
                     Bitmap croppedImage = new Bitmap(croppedArea.Width, croppedArea.Height);
                     using (Graphics g = Graphics.FromImage(croppedImage))
                     {
-                        g.DrawImage(orginalservice, new Rectangle(0, 0, croppedImage.Width, croppedImage.Height), croppedArea, GraphicsUnit.Pixel);
+                        g.DrawImage(originalKopie, new Rectangle(0, 0, croppedImage.Width, croppedImage.Height), croppedArea, GraphicsUnit.Pixel);
                     }
-                    orginalservice.Dispose();
+                    originalKopie.Dispose();
 
                     pbImage.Image = croppedImage;
                     originalImage = croppedImage;
@@ -1399,10 +1399,10 @@ namespace Forms._BaseDialogs
                 int heightPixels = pbImage.Height;
 
                 // Falls Pixelfelder ausgefüllt sind, einfach direkt übernehmen
-                if (int.TryParse(tbWidth.Text, out int ratioWidthTry))
-                    widthPixels = ratioWidthTry;
-                if (int.TryParse(tbLength.Text, out int ratioHeightTry))
-                    heightPixels = ratioHeightTry;
+                if (int.TryParse(tbWidth.Text, out int widthTry))
+                    widthPixels = widthTry;
+                if (int.TryParse(tbLength.Text, out int heightTry))
+                    heightPixels = heightTry;
 
                 // 2) Parameter für DB
                 ParameterArray parameters = new ParameterArray

@@ -24,20 +24,20 @@ namespace WindowsControlLibrary.BaseControls.ListViewControl {
             }
             // An empty text removes every tooltip from the list.
             if(string.IsNullOrEmpty(Tooltip)) {
-                var @new = (ListViewItem.ListView as BaseListView).toolTip;
-                @new.SetToolTip(ListViewItem.ListView, null);
-                @new.ShowAlways = true;
+                var toolTip = (ListViewItem.ListView as BaseListView).toolTip;
+                toolTip.SetToolTip(ListViewItem.ListView, null);
+                toolTip.ShowAlways = true;
                 ToolTipIsSet = false;
-                @new.RemoveAll();
+                toolTip.RemoveAll();
             } else if(Oldtext != Tooltip && !ToolTipIsSet) {
-                var @new = (ListViewItem.ListView as BaseListView).toolTip;
+                var toolTip = (ListViewItem.ListView as BaseListView).toolTip;
                 // The old text is cleared first so the new AutoPopDelay applies to the new
                 // tooltip.
-                @new.SetToolTip(ListViewItem.ListView, null);
-                @new.ShowAlways = false;
-                @new.AutoPopDelay = AutoPopDelay;
-                @new.SetToolTip(ListViewItem.ListView, Tooltip);
-                @new.ShowAlways = true;
+                toolTip.SetToolTip(ListViewItem.ListView, null);
+                toolTip.ShowAlways = false;
+                toolTip.AutoPopDelay = AutoPopDelay;
+                toolTip.SetToolTip(ListViewItem.ListView, Tooltip);
+                toolTip.ShowAlways = true;
                 ToolTipIsSet = true;
             }
         }
