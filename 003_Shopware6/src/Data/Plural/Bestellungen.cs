@@ -84,8 +84,8 @@ namespace Shopware_6.Data.Plural
             // fixed upper bound covers all future dates.
             var filter = JsonMultiFilter.CreateFilterString(JsonMultiFilter.MultiFilterOp.or,
                 new List<string>{
-                        DataFilterHelper.Filter_MinMax("createdAt", dt_cr, "2999-12-31", 1, 100),  //Hole alle neuen Bestellungen
-                        DataFilterHelper.Filter_MinMax("updatedAt", dt_up, "2999-12-31", 1, 100)   //Hole alle updated Bestellungen
+                        DataFilterHelper.Filter_MinMax("createdAt", dt_cr, Timestamps_CU.C_MaxDate, 1, 100),  //Hole alle neuen Bestellungen
+                        DataFilterHelper.Filter_MinMax("updatedAt", dt_up, Timestamps_CU.C_MaxDate, 1, 100)   //Hole alle updated Bestellungen
                  }, segment: true);
             // The header sets a limit of 100 on page 1, so at most 100 IDs come back per call.
             filter = SearchHelper.Join(new List<string> { new DataFilterHelper.SwFilterHeader(100, 1).ToString(), filter });

@@ -10,7 +10,7 @@ namespace Shopware_6.Data.Plural
     /// </summary>
     public class HerstellerListe : Cacher<Singular.Hersteller>
     {
-        public static int CacheRefresh = 600;
+        public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
         public static CacheMode CacheMode = CacheMode.Permanent;
 
         static HerstellerListe()

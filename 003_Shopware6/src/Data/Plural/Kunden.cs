@@ -9,7 +9,7 @@ namespace Shopware_6.Data.Plural
     /// </summary>
     public class Kunden : Cacher<Singular.Kunde>
     {
-        public static int CacheRefresh = 600;
+        public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
         public static CacheMode CacheMode = CacheMode.Temporary;
 
         static Kunden()

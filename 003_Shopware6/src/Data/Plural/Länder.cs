@@ -10,7 +10,7 @@ namespace Shopware_6.Data.Plural
     public class Länder : Cacher<Singular.Land>
     {
         public static CacheMode CacheMode = CacheMode.Temporary;
-        public static int CacheRefresh = 60 * 60 * 24; //24h
+        public static int CacheRefresh = Cacher.TagInSekunden;
 
         static Länder()
         {

@@ -13,7 +13,7 @@ namespace Shopware_6.Data.Plural
     public class Medien
     {
         public static CacheMode Cache = CacheMode.None;
-        public static int CacheRefresh = -1;
+        public static int CacheRefresh = Cacher.KeinCache;
         public static Singular.Medium[] GetMedien(string filter = "")
         {
             // "mediaType" is given as a literal, unlike the other fields, which come from

@@ -11,7 +11,7 @@ namespace Shopware_6.Data.Plural
     public class MedienOrdners : Cacher<Singular.MediumOrdner>
     {
         public static CacheMode CacheMode = CacheMode.Temporary;
-        public static int CacheRefresh = 10 * 60; //10m
+        public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
         static MedienOrdners()
         {
             LadeItemDlgt = new LadeItemDelegate(dlgt4Laden);

@@ -20,7 +20,7 @@ namespace Shopware_6.Data.Plural
         /// A refresh of -1 goes together with CacheMode.None.
         /// </summary>
         public static CacheMode CacheMode = CacheMode.None;
-        public static int CacheRefresh = -1;
+        public static int CacheRefresh = Cacher.KeinCache;
 
         static Nummernkreise()
         {

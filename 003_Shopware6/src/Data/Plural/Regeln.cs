@@ -12,7 +12,7 @@ namespace Shopware_6.Data.Plural
 	public class Regeln : Cacher<Regel>
 	{
 		public static CacheMode CacheMode = CacheMode.Permanent;
-		public static int CacheRefresh = 600;
+		public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
 
 		static Regeln()
 		{

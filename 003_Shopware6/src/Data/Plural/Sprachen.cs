@@ -25,7 +25,7 @@ namespace Shopware_6.Data.Plural
 				(key: "language", value: new List<string> { "id", "name", "localeId" , "locale"})
 		);
 
-		public static int CacheRefresh = 86400;
+		public static int CacheRefresh = Cacher.TagInSekunden;
 		public static CacheMode CacheMode = CacheMode.Permanent;
 
 		static Sprachen()

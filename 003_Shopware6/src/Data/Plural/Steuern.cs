@@ -20,7 +20,7 @@ namespace Shopware_6.Data.Plural
 		/// </summary>
 		static Dictionary<decimal, List<Steuer>> _dictTaxes = new Dictionary<decimal, List<Steuer>>();
 
-		public static int CacheRefresh = 600;
+		public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
 		public static CacheMode CacheMode = CacheMode.Permanent;
 
 		static Steuern()

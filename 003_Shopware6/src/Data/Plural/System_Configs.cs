@@ -16,7 +16,7 @@ namespace Shopware_6.Data.Plural
         /// </summary>
         static SortedDictionary<string, Guid> _dictKeyValue = new SortedDictionary<string, Guid>();
 
-        public static int CacheRefresh = 600;
+        public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
         public static CacheMode CacheMode = CacheMode.Permanent;
 
         static System_Configs()

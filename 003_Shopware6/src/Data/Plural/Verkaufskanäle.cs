@@ -31,7 +31,7 @@ namespace Shopware_6.Data.Plural
 
 		public const string className = nameof(Verkaufskanäle);
 
-		public static int CacheRefresh = 86400;
+		public static int CacheRefresh = Cacher.TagInSekunden;
 		public static CacheMode CacheMode = CacheMode.Permanent;
 
 

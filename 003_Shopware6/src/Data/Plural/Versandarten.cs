@@ -14,7 +14,7 @@ namespace Shopware_6.Data.Plural
 		public const string StaticKeyAlias = "shippingMethods";
 
 		public new static CacheMode CacheMode = CacheMode.Permanent;
-		public static int CacheRefresh = 600;
+		public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
 
 
 		static Versandarten()

@@ -13,7 +13,7 @@ namespace Shopware_6.Data.Plural
 	/// </summary>
 	public class Währungen : Cacher<Währung>
 	{
-		public static int CacheRefresh = 600;
+		public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
 		public new static CacheMode CacheMode = CacheMode.Permanent;
 
 		public const string StaticKeyAlias = "currencies";

@@ -13,7 +13,7 @@ namespace Shopware_6.Data.Plural
 		public const string StaticKeyAlias = "paymentMethods";
 
 		public static CacheMode CacheMode = CacheMode.Permanent;
-		public static int CacheRefresh = 600;
+		public static int CacheRefresh = Cacher.ZehnMinuteInSekunden;
 
 		static Zahlungsarten()
 		{

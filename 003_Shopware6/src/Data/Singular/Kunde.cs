@@ -177,7 +177,7 @@ namespace Shopware_6.Data.Singular
 		public static Kunde? Laden(Guid? id, bool force = false)
 		{
 			// force uses a refresh of -1, so the cache is bypassed and the customer is reloaded.
-			return Base.Cacher<Kunde>.GetCachedValue_or_Reload(id, force ? -1 : Plural.Kunden.CacheRefresh);
+			return Base.Cacher<Kunde>.GetCachedValue_or_Reload(id, force ? Cacher.KeinCache : Plural.Kunden.CacheRefresh);
 		}
 
 		public override bool Löschen()
