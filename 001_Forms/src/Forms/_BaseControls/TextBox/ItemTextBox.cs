@@ -251,7 +251,7 @@ namespace Forms._BaseControls.TextBox
         {
             var ctx = new ContextMenu();
 
-            var itemInfoCopyItem = new MenuItem(Sprachtools.Translate("Kopieren", new object[0]));
+            var itemInfoCopyItem = new MenuItem(Sprachtools.Translate("Kopieren"));
             itemInfoCopyItem.Click += (s, e) =>
             {
                 this.Focus();         // Fokus auf das Control selbst
@@ -260,7 +260,7 @@ namespace Forms._BaseControls.TextBox
             };
             ctx.MenuItems.Add(itemInfoCopyItem);
 
-            var itemInfoDeleteItem = new MenuItem(Sprachtools.Translate("Löschen", new object[0]));
+            var itemInfoDeleteItem = new MenuItem(Sprachtools.Translate("Löschen"));
             itemInfoDeleteItem.Click += (s, e) =>
             {
                 this.Focus();
@@ -269,7 +269,7 @@ namespace Forms._BaseControls.TextBox
             };
             ctx.MenuItems.Add(itemInfoDeleteItem);
 
-            var itemInfoEditItem = new MenuItem(Sprachtools.Translate("Bearbeiten", new object[0]));
+            var itemInfoEditItem = new MenuItem(Sprachtools.Translate("Bearbeiten"));
             itemInfoEditItem.Click += (s, e) =>
             {
                 this.Focus();
