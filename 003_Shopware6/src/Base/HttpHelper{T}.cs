@@ -25,12 +25,7 @@ namespace Shopware_6.Base
                 uri += string.Format("{0}", range);
             }
 
-            HttpResponseMessage responsMsg;
-            Object raw;
-
-            (responsMsg, raw) = SyncHelper.GetHelper(triade, httpClient, uri);
-
-            return (responsMsg, raw);
+            return SyncHelper.GetHelper(triade, httpClient, uri);
         }
 
         #endregion SW Connection - No Async
@@ -47,13 +42,7 @@ namespace Shopware_6.Base
                 uri += string.Format("{0}", range);
             }
 
-            HttpResponseMessage responsMsg;
-            Object raw;
-
-            (responsMsg, raw) = await AsyncHelper.GetHelperAsync(triade, httpClient, uri);
-
-
-            return (responsMsg, raw);
+            return await AsyncHelper.GetHelperAsync(triade, httpClient, uri);
         }
 
         #endregion SW Connection - Async

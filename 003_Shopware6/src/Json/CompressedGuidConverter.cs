@@ -17,7 +17,7 @@ namespace Shopware_6.Json
      JsonWriter writer, object value, JsonSerializer serializer)
      {
       // A string is only stripped of dashes and lowercased; it is not checked to be a Guid.
-      switch (value ?? null)
+      switch (value)
        {
         case null: writer.WriteNull(); return;
 

@@ -79,8 +79,7 @@ namespace Shopware_6.Data.Filter
                 NullValueHandling = NullValueHandling.Ignore
             };
 
-            string jsonString = JsonConvert.SerializeObject(this, settings);
-            return jsonString;
+            return JsonConvert.SerializeObject(this, settings);
         }
     }
 

@@ -28,8 +28,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.Anrede[] Alle()
         {
             var (res, obj) = HttpHelper<Singular.Anrede>.AllObjects("salutation", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

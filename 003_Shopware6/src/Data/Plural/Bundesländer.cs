@@ -28,8 +28,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.Bundesland[] Alle()
         {
             var (res, obj) = HttpHelper<Singular.Bundesland>.AllObjects("country-state", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

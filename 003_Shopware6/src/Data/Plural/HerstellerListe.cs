@@ -29,8 +29,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.Hersteller[] Alle()
         {
             var (res, obj) = HttpHelper<Singular.Hersteller>.AllObjects("product-manufacturer", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

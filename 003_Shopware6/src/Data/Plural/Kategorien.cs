@@ -29,8 +29,7 @@ namespace Shopware_6.Data.Plural
         {
             // Loads every category through the paged all-objects helper with the Q500P1 range.
             var (res, obj) = HttpHelper<Singular.Kategorie>.AllObjects("category", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

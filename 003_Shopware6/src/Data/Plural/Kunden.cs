@@ -27,8 +27,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.Kunde[] Alle()
         {
             var (res, obj) = HttpHelper<Singular.Kunde>.AllObjects("customer", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

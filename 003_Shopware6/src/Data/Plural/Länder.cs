@@ -28,8 +28,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.Land[] Alle()
         {
             var (res, obj) = HttpHelper<Singular.Land>.AllObjects("country", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

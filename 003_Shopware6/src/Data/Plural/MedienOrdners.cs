@@ -27,8 +27,7 @@ namespace Shopware_6.Data.Plural
         public static Singular.MediumOrdner[] Alle()
         {
             var (res, obj) = HttpHelper<Singular.MediumOrdner>.AllObjects("media-folder", SwDeliveryRangeUrl.Q500P1);
-            var lo = GetAllItems((res, obj));
-            return lo;
+            return GetAllItems((res, obj));
         }
     }
 }

@@ -88,7 +88,7 @@ namespace Shopware_6.Data.Singular
     /// <summary>
     /// Only an explicit true counts; null from the server reads as inactive.
     /// </summary>
-    public bool Aktiv => b_active == true && b_active == true;
+    public bool Aktiv => b_active == true;
 
     /// <summary>
     /// Artikel geändert
@@ -581,9 +581,7 @@ namespace Shopware_6.Data.Singular
       var resp = HttpHelper<Artikel>.AllObjects(StaticApiAlias, SwDeliveryRangeUrl.Q500P1);
       // SwDeliveryRangeUrl.Q500P1 is the delivery range passed to the fetch; the cacher then
       // builds the array from the response.
-      Artikel[] tmp = Cacher<Artikel>.GetAllItems(resp);
-
-      return tmp;
+      return Cacher<Artikel>.GetAllItems(resp);
     }
 
     /// <summary>

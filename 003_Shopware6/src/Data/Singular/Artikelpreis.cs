@@ -100,8 +100,6 @@ namespace Shopware_6.Data.Singular
 		{
 			string json = SwSerializer(true);
 
-			string j = json;
-
 			#region Tests
 
             try
@@ -116,7 +114,7 @@ namespace Shopware_6.Data.Singular
             }
 
 			// PATCH goes to product-price/{hex id}?_response=basic, so the stored record comes back.
-			HttpRequestMessage request_ = HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH, $"product-price/{GuidHelper.ToHexString(Id)}{HttpHelper.ResponseBasic}", j, out HttpRequestMessage? request2);
+			HttpRequestMessage request_ = HttpHelper.CreateHttpRequestMessage(HttpRequest.PATCH, $"product-price/{GuidHelper.ToHexString(Id)}{HttpHelper.ResponseBasic}", json, out HttpRequestMessage? request2);
 
 			// The response is read as an Artikel, and only its Id is checked below.
 			HttpHelper.ResultCode bl = HttpHelper.GetHttpResponseMessage_and_Object<Artikel>(request_, request2, out Artikel? artikel, out string message, out HttpStatusCode statusCode, true);
@@ -127,8 +125,7 @@ namespace Shopware_6.Data.Singular
 
 			// The save counts as successful only when the returned object carries this record's
 			// Id.
-			bool isOk = Id == artikel.Id;
-			return isOk;
+			return Id == artikel.Id;
 
 			#endregion
 		}
@@ -136,8 +133,7 @@ namespace Shopware_6.Data.Singular
 		protected override bool Speichern_Neu()
 		{
 			// Creation goes through the generic helper, and the returned object is discarded.
-			bool ok = HttpHelper.Speichern_Neu<Artikelpreis>(StaticApiAlias, this, out Artikelpreis? neu);
-			return ok;
+			return HttpHelper.Speichern_Neu<Artikelpreis>(StaticApiAlias, this, out Artikelpreis? neu);
 		}
 
 		public override bool Löschen() => false;

@@ -129,8 +129,7 @@ namespace Shopware_6.Data.Singular
 				bool result = Bestellung_Kunde != default;
 				if (result)
 				{
-					Kunde r = Kunde.Laden(Bestellung_Kunde!.KundeId, force);
-					return r;
+					return Kunde.Laden(Bestellung_Kunde!.KundeId, force);
 				}
 				return null;
 			}

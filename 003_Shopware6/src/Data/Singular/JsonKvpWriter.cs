@@ -71,11 +71,10 @@ namespace Shopware_6.Data.Singular
                     this.jtw.WritePropertyName(jsonOrMemberName);
 
                     // Wenn Guid => Hex-String, sonst je nach Datum und Value-Type unterschiedlich ...
-                    if (value is Guid)
+                    if (value is Guid guid)
                     {
                         // A Guid is written as a hex string, matching the compressed form the API
                         // expects.
-                        Guid guid = (Guid)value;
                         this.jtw.WriteValue(GuidHelper.ToHexString(guid));
                     }
                     else if ((fx != null && fx.FieldType.IsArray) || (pi != null && pi.PropertyType.IsArray))

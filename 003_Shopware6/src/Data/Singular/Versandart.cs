@@ -143,7 +143,7 @@ namespace Shopware_6.Data.Singular
                         Task<string> contents = httpResp.Content.ReadAsStringAsync();
                         contents.Wait();
 
-                        return JsonConvert.DeserializeObject<ObjectJAH<Versandart>>(contents.Result)?.Data ?? null;
+                        return JsonConvert.DeserializeObject<ObjectJAH<Versandart>>(contents.Result)?.Data;
                     }
                 }
             }
