@@ -60,13 +60,12 @@ namespace Shopware_6.Data.Plural
 			{
 				var httpRequestMessage = HttpHelper.CreateHttpRequestMessage(HttpRequest.POST, "search/sales-channel", SearchHelper.Join(new List<string> { filter, associations, includes }), out var httpRequestMessage2);
 
-				var response = HttpHelper.GetHttpResponseMessage_and_Object<List<Verkaufskanal>>(httpRequestMessage, httpRequestMessage2, out var sprachenListe, out var errorString, out var httpStatusCode, true);
+				var response = HttpHelper.GetHttpResponseMessage_and_Object<List<Verkaufskanal>>(httpRequestMessage, httpRequestMessage2, out var kanäle, out var errorString, out var httpStatusCode, true);
 				if (response == HttpHelper.ResultCode.Content)
 				{
-					if (sprachenListe?.Count > 0)
+					if (kanäle?.Count > 0)
 					{
-						var sprache = sprachenListe[0];
-						return sprache;
+						return kanäle[0];
 					}
 				}
 				if (caching)
