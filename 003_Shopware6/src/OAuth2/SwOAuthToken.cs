@@ -88,10 +88,8 @@ namespace Shopware_6.OAuth2
     /// </summary>
     public SwOAuthToken CreateRefreshToken()
      {
-      var rfSwOAuthToken = new SwOAuthToken(eClientId, SwGrantType.Refresh_Token, SwScopes.None)
+      return new SwOAuthToken(eClientId, SwGrantType.Refresh_Token, SwScopes.None)
        { BaseUrl = BaseUrl, RefreshToken = RefreshToken };
-
-      return rfSwOAuthToken;
      }
 
     public bool UpdateRefreshToken(JObject response)

@@ -403,12 +403,10 @@ namespace Shopware_6.Data.Singular
     [Obsolete]
     public string GetUpdateJsonString()
     {
-      String tmp = string.Format(@"{{
+      return string.Format(@"{{
 	""{0}"": ""2025-04-15T14:43:03.394+02:00"",
 	""stock"": {1}
 }}", C_UpdatedAt, LagerBestand);
-
-      return tmp;
     }
 
     /// <summary>
