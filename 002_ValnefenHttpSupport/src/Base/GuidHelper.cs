@@ -128,8 +128,7 @@ namespace Valnefen.HttpSupport.Base
             {
                 strBuff.Append(b.ToString("X2"));
             }
-            var result = strBuff.ToString();
-            return result.ToLower();
+            return strBuff.ToString().ToLower();
         }
 
         /// <summary>
